@@ -1,0 +1,67 @@
+using UnityEngine;
+
+public class MiniDogBG : MonoBehaviour 
+{
+	public GameObject Tk2dCameraObj;
+	
+	public tk2dCamera Tk2dCameraCache;
+	
+	Vector3 DragOrigin;
+	Vector3 DragDeltaOrigin;
+	float DragStartTime;
+	
+	Transform MyTrans;
+	
+	Vector3 DefaultCamPos;
+	
+	bool bDrag;
+	
+	void Start()
+	{
+		Tk2dCameraCache = Tk2dCameraObj.GetComponent<tk2dCamera>();
+		MyTrans = Tk2dCameraObj.transform;
+		
+		DefaultCamPos = MyTrans.position;
+		
+		bDrag = false;
+	}
+	
+	void OnMouseDown()
+	{		
+		if(!UICamera.isOverUI)
+		{
+			DragOrigin = MyTrans.position;
+			DragDeltaOrigin = Input.mousePosition;
+		}
+	}
+	
+	void OnMouseDrag()
+	{
+		// The first drag event only arms the drag; the camera moves from the next one.
+		if(!bDrag)
+		{
+			if(!UICamera.isOverUI)
+			{
+				bDrag = true;
+			}
+		}
+		else
+		{
+			// Camera moves against the pointer, one unit per screen pixel, keeping its z.
+			Vector3 NewPos = DragOrigin + (DragDeltaOrigin - Input.mousePosition);
+			NewPos.z = DragOrigin.z;
+			
+			MyTrans.position = NewPos;
+		}
+		
+	}
+	
+	void OnMouseUp()
+	{
+		if(bDrag)
+		{
+			DragStartTime = 0.0f;
+			bDrag = false;
+		}
+	}
+}
