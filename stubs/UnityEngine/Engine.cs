@@ -19,6 +19,16 @@ namespace UnityEngine
         internal static void Later(float t, Action a) => later.Add((Time.time + t, a));
         internal static void AtEndOfFrame(Action a) => endOfFrame.Add(a);
 
+        /// <summary>True while a scene builder runs: Awake and OnEnable wait for EndLoad.</summary>
+        public static bool Loading { get; private set; }
+        public static void BeginLoad() => Loading = true;
+        /// <summary>Ends a scene build: every active object gets Awake and OnEnable, as after a scene file loads.</summary>
+        public static void EndLoad()
+        {
+            Loading = false;
+            foreach (var g in roots.ToArray()) if (g.activeSelf) g.Wake();
+        }
+
         /// <summary>A prefab: an object outside the scene, which gets no messages until Instantiate clones it into the scene.</summary>
         public static GameObject NewPrefab(string name) => new GameObject(name, false);
 

@@ -164,6 +164,8 @@ namespace UnityEngine
 
         internal void Activate()
         {
+            // While a scene is being built its objects wait, as a scene file's do, until all are wired.
+            if (Engine.Loading) return;
             if (!awoken) { awoken = true; Message("Awake"); }
             if (_enabled && !onEnabled && go.activeInHierarchy) { onEnabled = true; Message("OnEnable"); }
         }

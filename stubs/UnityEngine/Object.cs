@@ -31,6 +31,14 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.dontDestroy = true;
         }
 
+        public static Object FindObjectOfType(Type t)
+        {
+            foreach (var g in Engine.All())
+                if (g.activeInHierarchy && g.GetComponent(t) is Component c) return c;
+            return null;
+        }
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+
         public static void Destroy(Object o) => Destroy(o, 0f);
         public static void Destroy(Object o, float t)
         {

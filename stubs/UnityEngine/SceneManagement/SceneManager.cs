@@ -25,8 +25,12 @@ namespace UnityEngine.SceneManagement
             Engine.UnloadScene();
             ActiveSceneName = name;
             Debug.Log("Loaded scene " + name);
-            build();
+            Engine.BeginLoad();
+            try { build(); } finally { Engine.EndLoad(); }
         }
+
+        /// <summary>Not an engine member: loads a scene at once, as the player does with the first scene.</summary>
+        public static void LoadNow(string name) => Load(name);
 
         /// <summary>Loads at the end of the current frame, as the engine does.</summary>
         public static void LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Single) => Engine.AtEndOfFrame(() => Load(name));
