@@ -443,6 +443,8 @@ public class GPManager : MonoBehaviour {
         System.DateTime Return = new System.DateTime(year, month, day,hour, 0 , 0);
         return Return;
     }
+    public static string NtpServer = "pool.ntp.org";
+    public static int NtpPort = 123;
     public static System.DateTime NtpTime()
     {
         try
@@ -450,8 +452,8 @@ public class GPManager : MonoBehaviour {
             var ntpData = new byte[48];
             ntpData[0] = 0x1B; // Set protocol version      
 
-            var addresses = System.Net.Dns.GetHostEntry("pool.ntp.org").AddressList;
-            var ipEndPoint = new System.Net.IPEndPoint(addresses[0], 123);
+            var addresses = System.Net.Dns.GetHostEntry(NtpServer).AddressList;
+            var ipEndPoint = new System.Net.IPEndPoint(addresses[0], NtpPort);
             var socket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp);
             socket.Blocking = true;
             socket.Connect(ipEndPoint);

@@ -1,0 +1,45 @@
+// Stand-in for the phone OS's SDK level and runtime permissions, as the native plug-in kit exposes them.
+using System;
+using System.Collections.Generic;
+
+public static class AndroidNativeUtility
+{
+    /// <summary>The OS API level; settable by the host and tests.</summary>
+    public static int SDKLevel { get; set; } = 23;
+}
+
+public enum AN_Permission { READ_EXTERNAL_STORAGE, WRITE_EXTERNAL_STORAGE }
+
+/// <summary>What a permission request ended with: each asked permission and whether it is granted.</summary>
+public class AN_GrantPermissionsResult
+{
+    public AN_GrantPermissionsResult(Dictionary<AN_Permission, bool> granted) { Granted = granted; }
+    public Dictionary<AN_Permission, bool> Granted { get; }
+}
+
+public class PermissionsManager
+{
+    /// <summary>Permissions the user has granted; settable by the host and tests.</summary>
+    public static readonly HashSet<AN_Permission> GrantedPermissions = new HashSet<AN_Permission>();
+    /// <summary>Permissions for which the OS says to explain before asking; settable by the host and tests.</summary>
+    public static readonly HashSet<AN_Permission> ShowRationaleFor = new HashSet<AN_Permission>();
+
+    public static event Action<AN_GrantPermissionsResult> ActionPermissionsRequestCompleted = delegate { };
+
+    public static bool IsPermissionGranted(AN_Permission permission) => GrantedPermissions.Contains(permission);
+
+    public static bool ShouldShowRequestPermission(AN_Permission permission) => ShowRationaleFor.Contains(permission);
+
+    /// <summary>The user grants what is asked; the result event reports each asked permission.</summary>
+    public void RequestPermissions(params AN_Permission[] permissions)
+    {
+        var granted = new Dictionary<AN_Permission, bool>();
+        foreach (var p in permissions)
+        {
+            GrantedPermissions.Add(p);
+            ShowRationaleFor.Remove(p);
+            granted[p] = true;
+        }
+        ActionPermissionsRequestCompleted(new AN_GrantPermissionsResult(granted));
+    }
+}
