@@ -19,8 +19,8 @@ public class Commands
         Engine.Reset();
         PlayerPrefs.FilePath = prefsFile;
         timeServer = new Ntp.NtpResponder();
-        GPManager.TimeServerPort = timeServer.Start(0);
-        GPManager.TimeServerName = "127.0.0.1";
+        GPManager.NtpPort = timeServer.Start(0);
+        GPManager.NtpServer = "127.0.0.1";
         Scenes.Register();
         if (scene != null) SceneManager.LoadNow(scene);
     }
