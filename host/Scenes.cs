@@ -96,4 +96,84 @@ public static partial class Scenes
         s.spriteName = sprite;
         return s;
     }
+
+    /// <summary>A blank clip: frames with no art, at 12 a second (so 6 frames last half a second).</summary>
+    static tk2dSpriteAnimationClip Clip(string name, bool loop = false, int frames = 6) =>
+        new tk2dSpriteAnimationClip { name = name, frames = new tk2dSpriteAnimationFrame[frames], fps = 12f,
+            wrapMode = loop ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once };
+
+    /// <summary>A library of the named clips; the names in loops loop, the others play once.</summary>
+    static tk2dSpriteAnimation Library(IEnumerable<string> names, params string[] loops) =>
+        new tk2dSpriteAnimation { clips = names.Select(n => Clip(n, loops.Contains(n))).ToArray() };
+
+    /// <summary>Every clip that MainDog and the motion props play on the dog.</summary>
+    public static readonly string[] DogClips =
+    {
+        "Idle", "Yes", "Die_Food_1", "Die_Food_1_1", "Die_Food_2", "Die_Food_2_1", "Die_Food_3", "Die_Food_4", "Die_Food_4_1",
+        "Die_Food_5", "Die_Food_5_1", "Main_5", "Main_5_1", "Main_6", "Main_7", "Main_8", "Main_9", "Main_10", "Main_11", "Main_12",
+        "Main_13", "Main_14", "Main_15", "Main_16", "Main_17", "Main_18", "Main_19", "Motion_Lag", "Motion_Lag_Bark",
+        "Motion_Stomp", "Motion_Stomp_1", "Motion_Stomp_2", "Motion_Water",
+    };
+
+    /// <summary>The two main dogs' prefabs (PrefabData.DogList): a sprite and an animator with the dog's clips.</summary>
+    static List<GameObject> DogPrefabs() => Enumerable.Range(0, 2).Select(i =>
+    {
+        var go = Prefab("Dog" + i);
+        Add<tk2dSprite>(go);
+        Add<tk2dSpriteAnimator>(go).Library = Library(DogClips, "Idle");
+        return go;
+    }).ToList();
+
+    /// <summary>The main dog in a scene (named Dog): sprite, animator, a collider for taps, the camera shake, MainDog.</summary>
+    static MainDog NewDog(GameObject sceneRoot, float x, float y)
+    {
+        var go = Obj("Dog", null, x, y);
+        Add<tk2dSprite>(go).placeholderSize = new Vector2(200, 200);
+        Add<tk2dSpriteAnimator>(go);
+        Add<BoxCollider2D>(go).size = new Vector2(200, 200);
+        Add<CamShake>(go);
+        var dog = Add<MainDog>(go);
+        if (sceneRoot.GetComponent<MainScene>() != null) dog.MainSceneObj = sceneRoot;
+        if (sceneRoot.GetComponent<FieldScene>() != null) { dog.FieldSceneObj = sceneRoot; dog.MyFieldScene = sceneRoot.GetComponent<FieldScene>(); }
+        return dog;
+    }
+
+    public const int EffectCount = 16;
+
+    /// <summary>Effect prefabs (PrefabData.EffectList, UIEffectList): a sprite and a clip of half a second that plays once.</summary>
+    static List<GameObject> EffectPrefabs(string prefix, int count) => Enumerable.Range(0, count).Select(i =>
+    {
+        var go = Prefab(prefix + i);
+        Add<tk2dSprite>(go);
+        var an = Add<tk2dSpriteAnimator>(go);
+        an.Library = Library(new[] { prefix + i });
+        Add<Effect>(go);
+        return go;
+    }).ToList();
+
+    /// <summary>PrefabData with the dogs and effects; scenes add their own lists.</summary>
+    static PrefabData NewPrefabData(GameObject go)
+    {
+        var pd = Add<PrefabData>(go);
+        pd.DogList = DogPrefabs();
+        pd.EffectList = EffectPrefabs("Effect", EffectCount);
+        pd.UIEffectList = EffectPrefabs("GemEffect", 1);
+        pd.MiniDogList = new List<GameObject>();
+        pd.GoodProList = new List<GameObject>();
+        pd.BadProjList = new List<GameObject>();
+        pd.EnemyGOList = new List<GameObject>();
+        return pd;
+    }
+
+    /// <summary>The parts every scene root (SceneBase) holds: game data, prefabs, sound manager, gem icon.</summary>
+    static T NewSceneRoot<T>(string name) where T : SceneBase
+    {
+        var go = Obj(name);
+        var root = Add<T>(go);
+        root.MyGameData = NewGameData(go);
+        root.MyPrefabData = NewPrefabData(go);
+        root.MySoundManagerObj = NewSoundManager();
+        root.GemIcon = Sprite("GemIcon", go, "gem").gameObject;
+        return root;
+    }
 }
