@@ -17,6 +17,7 @@ public class Commands
     public void Start(string scene, string prefsFile)
     {
         Engine.Reset();
+        UICamera.isOverUI = false;
         PlayerPrefs.FilePath = prefsFile;
         timeServer = new Ntp.NtpResponder();
         GPManager.NtpPort = timeServer.Start(0);
