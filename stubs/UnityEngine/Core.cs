@@ -67,7 +67,8 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static int targetFrameRate = -1;
         public static bool isQuitting { get; private set; }
-        public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); }
+        /// <summary>Quits; as the engine does on quit, the PlayerPrefs are written first.</summary>
+        public static void Quit() { isQuitting = true; PlayerPrefs.Save(); Debug.Log("Application.Quit"); }
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
 
