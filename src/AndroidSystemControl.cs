@@ -7,7 +7,10 @@ using UnityEngine;
 public static class AndroidSystemControl
 {
 	public static float QuitWaitTime = 2f;
-	static float LastPressTime = -1f;
+	/// <summary>
+	/// Unscaled time of the press that armed the quit, or -1 when it is not armed.
+	/// </summary>
+	public static float LastPressTime = -1f;
 
 	/// <summary>
 	/// Returns true when this press quits; false when it is the first press, and the caller shows
