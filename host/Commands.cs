@@ -149,13 +149,27 @@ public class Commands
             if (!m.IsStatic) target = type.GetProperty("Instance")?.GetValue(null) ?? UnityEngine.Object.FindObjectOfType(type);
         }
         var ps = m.GetParameters();
-        var values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType)
+        var values = ps.Select((p, i) => typeof(Delegate).IsAssignableFrom(p.ParameterType) ? Callback(p.ParameterType, a[2])
+            : i < args.Length ? Convert(args[i], p.ParameterType)
             : p.HasDefaultValue ? p.DefaultValue : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
         object ret;
         try { ret = m.Invoke(target, values); }
         catch (TargetInvocationException e) { return "Exception: " + e.InnerException.Message; }
         return m.ReturnType == typeof(void) ? "" : a[2] + " returned " + (ret ?? "null");
     }
+
+    /// <summary>A callback argument: logs "METHOD callback: ARGS" when it is called.</summary>
+    static Delegate Callback(Type t, string method)
+    {
+        var ps = t.GetMethod("Invoke").GetParameters().Select(p => System.Linq.Expressions.Expression.Parameter(p.ParameterType)).ToArray();
+        var args = System.Linq.Expressions.Expression.NewArrayInit(typeof(object), ps.Select(p => System.Linq.Expressions.Expression.Convert(p, typeof(object))));
+        var log = typeof(Commands).GetMethod(nameof(Called), BindingFlags.NonPublic | BindingFlags.Static);
+        return System.Linq.Expressions.Expression.Lambda(t, System.Linq.Expressions.Expression.Call(log, System.Linq.Expressions.Expression.Constant(method), args), ps).Compile();
+    }
+
+    static void Called(string method, object[] args) =>
+        Debug.Log(method + " callback: " + string.Join(", ", args.Select(a => a is AN_GrantPermissionsResult r
+            ? string.Join(" ", r.Granted.Select(g => g.Key + "=" + g.Value)) : a?.ToString() ?? "null")));
 
     static MethodInfo Pick(IEnumerable<MethodInfo> ms, string name, int argc) =>
         ms.Where(m => m.Name == name && m.GetParameters().Length >= argc)

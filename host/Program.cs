@@ -30,6 +30,8 @@ public static class Program
             string output = host.Execute(line);
             if (output.Length > 0) Console.WriteLine(output);
         }
+        // The player writes the saved values when the application closes, as the engine does.
+        PlayerPrefs.Save();
         host.Stop();
         return 0;
     }
