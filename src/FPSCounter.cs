@@ -9,6 +9,7 @@ public class FPSCounter : MonoBehaviour
 
 	void Start() 
 	{
+		StartCoroutine(FPS());
 	}
 	
 	IEnumerator FPS() 

@@ -1,0 +1,176 @@
+// The Game scene (play): the dog, the UI panel (HP gauge, coin window, game over window, FPS label), the attached pet's fusion object and the play prefabs (food, enemies, gauge, damage text, pets).
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static partial class Scenes
+{
+    /// <summary>The ground line that shades lie on.</summary>
+    const float GameGroundY = 130;
+
+    public static void Game()
+    {
+        // The project's physics setting: with one unit a pixel, gravity is 300 pixels a second squared.
+        Physics2D.gravity = new Vector2(0, -300f);
+        MainCamera();
+        var game = NewSceneRoot<GameScript>("GameScript");
+        var pd = game.MyPrefabData;
+        foreach (var dogPrefab in pd.DogList)
+        {
+            var lib = dogPrefab.GetComponent<tk2dSpriteAnimator>().Library;
+            lib.clips = lib.clips.Append(Clip("Die_Ghost")).ToArray();
+        }
+
+        var dog = NewDog(game.gameObject, 200, 230);
+        game.MyDogTrans = dog.transform;
+        game.EnemyPos = new Vector3(1000, 350, 0);
+        game.FoodSpawnPos = new Vector3(1280, 200, 0);
+        game.CoinEffectDest = new Vector3(1180, 680, 0);
+
+        var ui = Obj("UIPanel");
+        game.UIPanel = ui;
+        game.HPGauge = Add<UISlider>(Obj("HPGauge", ui, 200, 680));
+        game.CoinWindow = Label("CoinWindow", ui).gameObject;
+        game.CoinWindow.transform.localPosition = new Vector3(1180, 640, 0);
+        game.CoinWindow.SetActive(false);
+        game.GameOverWindow = Label("GameOverWindow", ui, "Game Over").gameObject;
+        game.GameOverWindow.transform.localPosition = new Vector3(640, 360, 0);
+        game.GameOverWindow.SetActive(false);
+        var fps = Label("FPSCounter", ui);
+        fps.transform.localPosition = new Vector3(40, 700, 0);
+        Add<FPSCounter>(fps.gameObject);
+
+        game.EnemyGaugeUI = GameGaugePrefab();
+        game.DamageTextPrefab = GameDamageTextPrefab();
+        game.ProjectilePrefab = GameBody("Projectile", 60);
+        Add<Projectile>(game.ProjectilePrefab);
+        game.EnemyPrefab = GameBody("Enemy", 200);
+        game.EnemyPrefab.GetComponent<Rigidbody2D>().gravityScale = 0;
+        Add<Enemy>(game.EnemyPrefab);
+
+        foreach (var data in game.MyGameData.ProjectileDataList)
+            (data.id < 200 ? pd.GoodProList : pd.BadProjList).Add(GameFoodPrefab(data.Name, data.id));
+        pd.EnemyGOList = new List<GameObject>
+        {
+            GameEnemyTemplate(0, 8, 1f, false),
+            GameEnemyTemplate(1, 10, 1.2f, false),
+            GameEnemyTemplate(2, 12, 1.5f, true),
+        };
+        pd.MiniDogList = Enumerable.Range(0, GameData.MiniDogMax).Select(GamePetPrefab).ToList();
+
+        // The attached pet starts beside the dog and hops onto it (MiniDogFusion's arc).
+        var fusionGo = Obj("MiniDogFusion", null, 434, 230);
+        Add<tk2dSprite>(fusionGo).placeholderSize = new Vector2(100, 100);
+        Add<tk2dSpriteAnimator>(fusionGo);
+        Add<Rigidbody2D>(fusionGo).gravityScale = 0;
+        GameShade(fusionGo, false);
+        var fusion = Add<MiniDogFusion>(fusionGo);
+        fusion.MyGameScene = game;
+        game.MyMiniDogFusion = fusion;
+        fusionGo.SetActive(false);
+    }
+
+    /// <summary>A pooled body prefab: sprite, animator, rigid body and a shade on the ground.</summary>
+    static GameObject GameBody(string name, float size)
+    {
+        var go = Prefab(name);
+        Add<tk2dSprite>(go).placeholderSize = new Vector2(size, size);
+        Add<tk2dSpriteAnimator>(go);
+        Add<Rigidbody2D>(go);
+        GameShade(go, true);
+        return go;
+    }
+
+    static void GameShade(GameObject owner, bool prefab)
+    {
+        var shade = prefab ? Prefab("Shade", owner) : Obj("Shade", owner);
+        Add<tk2dSprite>(shade);
+        var s = Add<Effect_Shade>(owner);
+        s.ShadeEffect = shade;
+        s.FixedY = GameGroundY;
+    }
+
+    /// <summary>A food template: its Projectile id, a sprite and a looping clip named after it.</summary>
+    static GameObject GameFoodPrefab(string name, int id)
+    {
+        var go = Prefab(name);
+        Add<tk2dSprite>(go).spriteId = id % 200;
+        Add<tk2dSpriteAnimator>(go).Library = Library(new[] { name }, name);
+        Add<Projectile>(go).id = id;
+        return go;
+    }
+
+    /// <summary>An enemy template: id, clip names and their library, attack time, sprite scale.</summary>
+    static GameObject GameEnemyTemplate(int id, float attackTime, float scale, bool dieCamShake)
+    {
+        string n = "Mob" + id + "_";
+        var go = Prefab("Mob" + id);
+        var sprite = Add<tk2dSprite>(go);
+        sprite.scale = new Vector3(scale, scale, 1);
+        sprite.SortingOrder = 10 + id;
+        Add<tk2dSpriteAnimator>(go).Library = Library(new[] { n + "Idle", n + "Hit", n + "Heal", n + "Attack", n + "Die" }, n + "Idle", n + "Attack");
+        var enemy = Add<Enemy>(go);
+        enemy.id = id;
+        enemy.AttackTime = attackTime;
+        enemy.AnimIdle = n + "Idle";
+        enemy.AnimHit = n + "Hit";
+        enemy.AnimHeal = n + "Heal";
+        enemy.AnimAttack = n + "Attack";
+        enemy.AnimDie = n + "Die";
+        enemy.bDieCamShake = dieCamShake;
+        return go;
+    }
+
+    /// <summary>The least of a pet prefab that MiniDogFusion reads: its move and die clips.</summary>
+    static GameObject GamePetPrefab(int id)
+    {
+        string n = "MiniDog" + id + "_";
+        var go = Prefab("MiniDog" + id);
+        Add<tk2dSprite>(go);
+        Add<tk2dSpriteAnimator>(go).Library = Library(new[] { n + "Move", n + "Die_0", n + "Die_1" }, n + "Move");
+        var pet = Add<MiniDog>(go);
+        pet.DogID = id;
+        pet.AnimMove = n + "Move";
+        pet.AnimDie_0 = n + "Die_0";
+        pet.AnimDie_1 = n + "Die_1";
+        return go;
+    }
+
+    /// <summary>The enemy gauge: a red HP slider with its frame, and a white attack-time slider.</summary>
+    static GameObject GameGaugePrefab()
+    {
+        var go = Prefab("EnemyGaugeUI");
+        Add<UISprite>(go).spriteName = "gauge_frame";
+        Add<UISlider>(go);
+        var gauge = Add<Gauge>(go);
+        var white = Prefab("SliderWhite", go);
+        Add<UISlider>(white);
+        UISprite Bar(string name, GameObject parent)
+        {
+            var b = Prefab(name, parent);
+            var s = Add<UISprite>(b);
+            s.spriteName = name;
+            return s;
+        }
+        gauge.SliderWhite = white;
+        gauge.GaugeWhite = Bar("GaugeWhite", white).gameObject;
+        gauge.GaugeWhiteBack = Bar("GaugeWhiteBack", white).gameObject;
+        gauge.GaugeRed = Bar("GaugeRed", go).gameObject;
+        gauge.GaugeRedBack = Bar("GaugeRedBack", go).gameObject;
+        return go;
+    }
+
+    /// <summary>The damage number: a label, the critical icon, and one font a text kind (white, red, green).</summary>
+    static GameObject GameDamageTextPrefab()
+    {
+        var go = Prefab("DamageText");
+        Add<UILabel>(go);
+        var text = Add<DamageText>(go);
+        var icon = Prefab("CriticalIcon", go);
+        Add<UISprite>(icon).spriteName = "critical";
+        text.CriticalIcon = icon;
+        text.DamageAtlas = Add<UIAtlas>(Prefab("DamageAtlas"));
+        text.FontList = new[] { "FontWhite", "FontRed", "FontGreen" }.Select(f => Add<UIFont>(Prefab(f))).ToList();
+        return go;
+    }
+}
