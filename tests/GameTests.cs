@@ -93,6 +93,31 @@ public class GameTests : IDisposable
     }
 
     [Fact]
+    public void NewDamageText_MovesThePreviousOneUpAndDrawsAboveIt()
+    {
+        using var p = Start(1);
+        p.Do("wait 3.1", "tap", "tap");
+        WaitFor(p, () => Texts().Length == 1, 1);
+        var first = Engine.All().Single(g => g.name == "DamageText(Clone)" && g.activeInHierarchy);
+        float y = first.transform.position.y;
+        WaitFor(p, () => Texts().Length == 2, 1);
+        var second = Engine.All().Single(g => g.name == "DamageText(Clone)" && g.activeInHierarchy && g != first);
+        Assert.Equal(first.GetComponent<UILabel>().depth + 1, second.GetComponent<UILabel>().depth);
+        p.Do("wait 0.4");
+        Assert.Equal(y + 40, first.transform.position.y, 0);
+        Assert.Equal(y, second.transform.position.y, 0);
+    }
+
+    [Fact]
+    public void SavedStagePastTheData_PlaysTheLastLevel()
+    {
+        using var p = new Play("Game", () => SecurityPlayerPrefs.SetInt("djqwjrtmxp", 12));
+        p.Do("wait 0.1");
+        Assert.Equal(12, Game.GetLevel());
+        Assert.Equal(Level(10).MobHealth, Mob.HPMax);
+    }
+
+    [Fact]
     public void GoodFoodSmashed_HealsTheEnemyWithGreenText()
     {
         using var p = Start(0);
