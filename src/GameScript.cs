@@ -120,10 +120,10 @@ public class GameScript : SceneBase
 	/// </summary>
 	void LoadLevel()
 	{
-		List<GameData.LevelData> List = MyGameData.LevelDataList;
-		CurrentLevelData = List.Find(f => f.Level == Level);
+		List<GameData.LevelData> Levels = MyGameData.LevelDataList;
+		CurrentLevelData = Levels.Find(f => f.Level == Level);
 		if (CurrentLevelData == null)
-			CurrentLevelData = List[List.Count - 1];
+			CurrentLevelData = Levels[Levels.Count - 1];
 		MobIdx = 0;
 		MobElapsedTime = 0.0f;
 		FoodElapsedTime = 0.0f;

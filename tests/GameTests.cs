@@ -158,6 +158,8 @@ public class GameTests : IDisposable
         Assert.Equal(0, Game.DogHP);
         Assert.Contains(("FontWhite", "999", false), Texts());
         Assert.Equal("Die_Ghost", Clip(Play.Find("Dog")));
+        p.Do("wait 0.05");
+        Assert.Equal(-10f, Camera.main.transform.position.z);
         Assert.Empty(Game.EnemyDataList);
         Assert.False(mob.gameObject.activeSelf);
         Assert.True(Play.Find("GameOverWindow").activeSelf);
