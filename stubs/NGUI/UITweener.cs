@@ -6,8 +6,11 @@ using UnityEngine;
 public abstract class UITweener : MonoBehaviour
 {
     public enum Method { Linear, EaseIn, BounceIn }
+    /// <summary>Once stops at the end; Loop starts over; PingPong turns back at each end. Only Once ends (onFinished).</summary>
+    public enum Style { Once, Loop, PingPong }
 
     public Method method = Method.Linear;
+    public Style style = Style.Once;
     /// <summary>Maps the shaped factor to the value applied; linear 0..1 by default.</summary>
     public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
     public float delay;
@@ -37,6 +40,12 @@ public abstract class UITweener : MonoBehaviour
         bool done = direction > 0 ? factor >= 1f : factor <= 0f;
         factor = Mathf.Clamp01(factor);
         Sample(factor, done);
+        if (done && style != Style.Once)
+        {
+            if (style == Style.Loop) factor = 0f;
+            else direction = -direction;
+            return;
+        }
         if (done)
         {
             enabled = false;
