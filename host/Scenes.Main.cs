@@ -283,3 +283,58 @@ public static partial class Scenes
         root.TutoFusionArrow = TutoArrow("TutoFusionArrow", root.ButtonWindow, 200, 200);
     }
 }
+
+public static partial class Scenes
+{
+    /// <summary>
+    /// Starts the pets placed in the pets' room, as MiniDogManager.Init does for the pets it spawns:
+    /// each gets the manager (for the room's effects and sounds) and its data. The room has no
+    /// code of its own that does it.
+    /// </summary>
+    class MiniDogStarter : MonoBehaviour
+    {
+        public MiniDogManager Manager;
+        public List<GameObject> Pets;
+
+        void Start()
+        {
+            foreach (var pet in Pets)
+            {
+                var mini = pet.GetComponent<MiniDog>();
+                mini.Init(Manager, null, MiniDogManager.GetMiniDogData(mini.DogID, Manager.MyMainScene.MyGameData));
+            }
+        }
+    }
+
+    /// <summary>
+    /// The pets' room: MiniDogScene with its pets, the background that drags the tk2d camera, and the
+    /// main room's root and a pet manager (not started: no pet pool here) for the pets' effects and sounds.
+    /// </summary>
+    public static void MiniDog()
+    {
+        var cam = Obj("Tk2dCameraObj");
+        cam.tag = "MainCamera";
+        Add<Camera>(cam);
+        Add<tk2dCamera>(cam);
+
+        var root = NewSceneRoot<MainScene>("MainScene");
+        root.enabled = false;
+        var manager = Add<MiniDogManager>(Obj("MiniDogManager"));
+        manager.enabled = false;
+        manager.MyMainScene = root;
+        manager.MiniDogBoundPos = new Vector3(900, 400, 0);
+
+        var library = PetLibrary();
+        var pets = new[] { 0, 4, 9 }.Select(i => Pet(Obj("MiniDog" + i.ToString("D2")), i, library).gameObject).ToList();
+
+        var scene = Add<MiniDogScene>(Obj("MiniDogScene"));
+        scene.MyMiniDogObjectList = pets;
+        var starter = Add<MiniDogStarter>(scene.gameObject);
+        starter.Manager = manager;
+        starter.Pets = pets;
+
+        var bg = Obj("MiniDogBG", null, 640, 360);
+        Add<BoxCollider2D>(bg).size = new Vector2(1280, 720);
+        Add<MiniDogBG>(bg).Tk2dCameraObj = cam;
+    }
+}

@@ -41,9 +41,11 @@ public class MiniDogScene : MonoBehaviour
             SandaManager.Instance.Init();
         }
 
-		// The list is created empty here and nothing in this class adds to it, so PushEat does
-		// nothing until entries are added elsewhere.
 		MyMiniDogList = new List<MiniDog>();
+		for (int Iter = 0; Iter < MyMiniDogObjectList.Count; Iter++)
+		{
+			MyMiniDogList.Add(MyMiniDogObjectList[Iter].GetComponent<MiniDog>());
+		}
     }
 
     public void PushEat()

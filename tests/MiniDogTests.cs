@@ -1,0 +1,82 @@
+// The pets' room through the host: PushEat feeds every listed pet, the background drags the camera, the start readies ads and billing.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MiniDogTests
+{
+    static readonly string[] Pets = { "MiniDog00", "MiniDog04", "MiniDog09" };
+
+    static string Clip(string pet) => Play.Find(pet).GetComponent<tk2dSpriteAnimator>().CurrentClip.name;
+    static Vector3 Cam => Play.Find("Tk2dCameraObj").transform.position;
+
+    static int Playing(string clip) =>
+        Engine.All().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<AudioSource>())
+            .Count(a => a != null && a.isPlaying && a.clip.name == clip);
+
+    [Fact]
+    public void PushEat_MakesEveryListedPetEat()
+    {
+        using var p = new Play("MiniDog");
+        p.Do("wait 0.5", "click MiniDogScene PushEat", "wait 0.05");
+        foreach (var pet in Pets)
+        {
+            string id = pet.Substring(7);
+            Assert.Equal("s_" + id + "_bab", Clip(pet));
+            Assert.Contains(Engine.All(), g => g.name == "Effect15(Clone)" && g.activeInHierarchy && g.transform.position == Play.Find(pet).transform.position);
+        }
+        Assert.Equal(3, Playing("sfx38"));
+        p.Do("wait 0.4");
+        Assert.Equal(6, Playing("sfx38"));     // each pet's second bite sound, the first still playing
+        p.Do("wait 1");
+        foreach (var pet in Pets)
+            Assert.Equal("s_" + pet.Substring(7) + "_idle", Clip(pet));
+    }
+
+    [Fact]
+    public void DraggingTheBackground_MovesTheCameraAgainstThePointer_ReleaseStopsIt()
+    {
+        using var p = new Play("MiniDog");
+        p.Do("wait 0.5");
+        Vector3 start = Cam;
+        p.Do("press MiniDogBG 400 300", "drag MiniDogBG 300 250 0.3");
+        Assert.Equal(start + new Vector3(100, 50, 0), Cam);
+        p.Do("drag MiniDogBG 500 300 0.3");
+        Assert.Equal(start + new Vector3(-100, 0, 0), Cam);
+
+        p.Do("release MiniDogBG", "wait 0.5");
+        Assert.Equal(start + new Vector3(-100, 0, 0), Cam);
+
+        // A new drag goes on from where the camera was left.
+        p.Do("press MiniDogBG 600 300", "drag MiniDogBG 550 300 0.2", "release MiniDogBG");
+        Assert.Equal(start + new Vector3(-50, 0, 0), Cam);
+    }
+
+    [Fact]
+    public void DraggingOverTheUI_LeavesTheCamera()
+    {
+        using var p = new Play("MiniDog");
+        p.Do("wait 0.5");
+        Vector3 start = Cam;
+        UICamera.isOverUI = true;
+        try
+        {
+            p.Do("press MiniDogBG 400 300", "drag MiniDogBG 300 250 0.3", "release MiniDogBG");
+        }
+        finally
+        {
+            UICamera.isOverUI = false;
+        }
+        Assert.Equal(start, Cam);
+    }
+
+    [Fact]
+    public void Start_HidesTheBannerAndStartsTheManagers()
+    {
+        using var p = new Play("MiniDog", () => ADManager.Instance.ShowBannerAD());
+        p.Do("wait 0.1");
+        Assert.False(ADManager.Instance.BannerVisible);
+        Assert.True(ADManager.Instance.Initialized);
+        Assert.True(SandaManager.Instance.Initialized);
+    }
+}
