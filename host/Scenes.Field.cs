@@ -5,13 +5,9 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    /// <summary>The project's 2D gravity (one world unit a screen pixel): strong enough for the props' arcs, which were set with it.</summary>
-    public static readonly Vector2 FieldGravity = new Vector2(0, -500f);
-
     /// <summary>The field: the dog at the left, the props around it, a ground line at y 130 for the ball.</summary>
     public static void Field()
     {
-        Physics2D.gravity = FieldGravity;
         MainCamera();
         var root = NewSceneRoot<FieldScene>("FieldScene");
         root.GemIcon.transform.localPosition = new Vector3(60, 680, 0);

@@ -10,8 +10,6 @@ public static partial class Scenes
 
     public static void Game()
     {
-        // The project's physics setting: with one unit a pixel, gravity is 300 pixels a second squared.
-        Physics2D.gravity = new Vector2(0, -300f);
         MainCamera();
         var game = NewSceneRoot<GameScript>("GameScript");
         var pd = game.MyPrefabData;

@@ -14,9 +14,13 @@ public static partial class Scenes
 
     public static IEnumerable<string> Names() => Builders().Select(m => m.Name);
 
-    /// <summary>Puts every scene builder in the engine's scene list.</summary>
+    /// <summary>The project's 2D gravity, one world unit a screen pixel; the props' arcs and falls were set with it.</summary>
+    public static readonly Vector2 ProjectGravity = new Vector2(0, -500f);
+
+    /// <summary>Puts every scene builder in the engine's scene list, and the project's physics setting in place.</summary>
     public static void Register()
     {
+        Physics2D.gravity = ProjectGravity;
         foreach (var m in Builders())
             SceneManager.Builders[m.Name] = (Action)Delegate.CreateDelegate(typeof(Action), m);
     }

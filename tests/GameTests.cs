@@ -4,11 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class GameTests : IDisposable
+public class GameTests
 {
-    // The Game builder sets the project's gravity; other scenes' tests get the engine's default back.
-    public void Dispose() => Physics2D.gravity = new Vector2(0, -9.81f);
-
     static GameScript Game => Play.Find("GameScript").GetComponent<GameScript>();
     static GameData.LevelData Level(int level) => Game.MyGameData.LevelDataList[level - 1];
     static Enemy Mob => Game.EnemyDataList.FirstOrDefault();
