@@ -13,7 +13,6 @@ public static partial class Scenes
         root.GemIcon.transform.localPosition = new Vector3(60, 680, 0);
         var pd = root.MyPrefabData;
         pd.BadProjList = BadProjPrefabs();
-        FieldDogClips(pd);
 
         var dog = NewDog(root.gameObject, 300, 220);
         dog.GetComponent<BoxCollider2D>().isTrigger = true;
@@ -141,12 +140,6 @@ public static partial class Scenes
         shade.ShadeEffect.SetActive(false);
     }
 
-    static void Loop(GameObject dogPrefab, params string[] clips)
-    {
-        foreach (string c in clips)
-            dogPrefab.GetComponent<tk2dSpriteAnimator>().Library.GetClipByName(c).wrapMode = tk2dSpriteAnimationClip.WrapMode.Loop;
-    }
-
     static readonly tk2dSpriteCollectionData FoodCollection =
         new tk2dSpriteCollectionData(Enumerable.Range(0, 10).Select(i => "food_" + i).ToArray());
 
@@ -160,34 +153,4 @@ public static partial class Scenes
         Add<Projectile>(go).id = 200 + i;
         return go;
     }).ToList();
-
-    /// <summary>
-    /// The props' motion clips on both dogs last as long as the time each prop gives the motion, and
-    /// dog 0's sit (motion 9) shows its named frames, the fifth of which flicks the leaf off.
-    /// </summary>
-    static void FieldDogClips(PrefabData pd)
-    {
-        var seconds = new Dictionary<string, float>
-        {
-            ["Main_9"] = 3, ["Main_10"] = 2, ["Main_11"] = 4, ["Main_12"] = 4, ["Main_13"] = 3,
-            ["Main_14"] = 3, ["Main_15"] = 4, ["Main_16"] = 3, ["Main_17"] = 3, ["Main_19"] = 3,
-        };
-        // The strokes run as long as the drag (up to 20 s): their clips loop. Dog 1's stroke first plays
-        // Main_5 once and goes on to Main_5_1.
-        Loop(pd.DogList[0], "Main_5", "Main_6");
-        Loop(pd.DogList[1], "Main_5_1", "Main_6");
-        foreach (var dogPrefab in pd.DogList)
-        {
-            var lib = dogPrefab.GetComponent<tk2dSpriteAnimator>().Library;
-            foreach (var kv in seconds)
-            {
-                var clip = lib.GetClipByName(kv.Key);
-                clip.frames = new tk2dSpriteAnimationFrame[(int)(kv.Value * clip.fps)];
-            }
-        }
-        var sit = pd.DogList[0].GetComponent<tk2dSpriteAnimator>().Library.GetClipByName("Main_9");
-        var names = new tk2dSpriteCollectionData(Enumerable.Range(0, 9).Select(i => "lucky_motion_sit_" + i).ToArray());
-        sit.fps = 3;
-        sit.frames = Enumerable.Range(0, 9).Select(i => new tk2dSpriteAnimationFrame { spriteCollection = names, spriteId = i }).ToArray();
-    }
 }

@@ -120,13 +120,55 @@ public static partial class Scenes
     };
 
     /// <summary>The two main dogs' prefabs (PrefabData.DogList): a sprite and an animator with the dog's clips.</summary>
-    static List<GameObject> DogPrefabs() => Enumerable.Range(0, 2).Select(i =>
+    static List<GameObject> DogPrefabs()
     {
-        var go = Prefab("Dog" + i);
-        Add<tk2dSprite>(go);
-        Add<tk2dSpriteAnimator>(go).Library = Library(DogClips, "Idle");
-        return go;
-    }).ToList();
+        var dogs = Enumerable.Range(0, 2).Select(i =>
+        {
+            var go = Prefab("Dog" + i);
+            Add<tk2dSprite>(go);
+            Add<tk2dSpriteAnimator>(go).Library = Library(DogClips, "Idle");
+            return go;
+        }).ToList();
+        DogClipTimes(dogs);
+        return dogs;
+    }
+
+    static void Loop(GameObject dogPrefab, params string[] clips)
+    {
+        foreach (string c in clips)
+            dogPrefab.GetComponent<tk2dSpriteAnimator>().Library.GetClipByName(c).wrapMode = tk2dSpriteAnimationClip.WrapMode.Loop;
+    }
+
+    /// <summary>
+    /// The props' motion clips on both dogs last as long as the time each prop gives the motion, and
+    /// dog 0's sit (motion 9) shows its named frames, the fifth of which flicks the leaf off.
+    /// </summary>
+    static void DogClipTimes(List<GameObject> DogList)
+    {
+        var seconds = new Dictionary<string, float>
+        {
+            ["Main_9"] = 3, ["Main_10"] = 2, ["Main_11"] = 4, ["Main_12"] = 4, ["Main_13"] = 3,
+            ["Main_14"] = 3, ["Main_15"] = 4, ["Main_16"] = 3, ["Main_17"] = 3, ["Main_19"] = 3,
+        };
+        // The strokes run as long as the drag (up to 20 s): their clips loop. Dog 1's stroke first plays
+        // Main_5 once and goes on to Main_5_1.
+        Loop(DogList[0], "Main_5", "Main_6");
+        Loop(DogList[1], "Main_5_1", "Main_6");
+        foreach (var dogPrefab in DogList)
+        {
+            var lib = dogPrefab.GetComponent<tk2dSpriteAnimator>().Library;
+            foreach (var kv in seconds)
+            {
+                var clip = lib.GetClipByName(kv.Key);
+                clip.frames = new tk2dSpriteAnimationFrame[(int)(kv.Value * clip.fps)];
+            }
+        }
+        var sit = DogList[0].GetComponent<tk2dSpriteAnimator>().Library.GetClipByName("Main_9");
+        var names = new tk2dSpriteCollectionData(Enumerable.Range(0, 9).Select(i => "lucky_motion_sit_" + i).ToArray());
+        sit.fps = 3;
+        sit.frames = Enumerable.Range(0, 9).Select(i => new tk2dSpriteAnimationFrame { spriteCollection = names, spriteId = i }).ToArray();
+    }
+
 
     /// <summary>The main dog in a scene (named Dog): sprite, animator, a collider for taps, the camera shake, MainDog.</summary>
     static MainDog NewDog(GameObject sceneRoot, float x, float y)
