@@ -56,8 +56,9 @@ public static partial class Scenes
         };
         pd.MiniDogList = Enumerable.Range(0, GameData.MiniDogMax).Select(GamePetPrefab).ToList();
 
-        // The attached pet starts beside the dog and hops onto it (MiniDogFusion's arc).
-        var fusionGo = Obj("MiniDogFusion", null, 434, 230);
+        // The attached pet starts beside the dog and hops onto it: MiniDogFusion's arc (-255, 550) at
+        // gravity scale 4 comes back to its height after 2 * 550 / (4 * 500) s, 140 px to the left.
+        var fusionGo = Obj("MiniDogFusion", null, 340, 230);
         Add<tk2dSprite>(fusionGo).placeholderSize = new Vector2(100, 100);
         Add<tk2dSpriteAnimator>(fusionGo);
         Add<Rigidbody2D>(fusionGo).gravityScale = 0;

@@ -53,7 +53,8 @@ public class GameTests
         Assert.Equal(Game.MyGameData.ProjectileDataList.Single(d => d.id == proj.id).Name, Clip(proj.gameObject));
         float x = proj.GetPos().x;
         Assert.True(x < 1280 && x > 1100, "x " + x);
-        p.Do("wait 2.3");
+        // A frame or two before it is eaten at the dog's x, it comes down at the dog's height.
+        p.Do("wait 2.38");
         Assert.True(Math.Abs(proj.GetPos().y - 230) < 40, "y " + proj.GetPos().y);
         Assert.True(proj.GetPos().x < 300);
         // One more throw has come from the pool, on another object.
@@ -198,8 +199,9 @@ public class GameTests
         WaitFor(p, () => body.gravityScale == 0, 2);
         Assert.Equal(190f, mob.transform.position.y);
         Assert.Equal("Mob0_Die", Clip(mob.gameObject));
-        Assert.Equal("+" + coins, Play.Find("CoinWindow").GetComponent<UILabel>().text);
         p.Do("wait 0.3");
+        // The coin effects have reached the coin window by now.
+        Assert.Equal("+" + coins, Play.Find("CoinWindow").GetComponent<UILabel>().text);
         float alpha = mob.GetComponent<tk2dSprite>().color.a;
         Assert.True(alpha < 1 && alpha > 0, "alpha " + alpha);
         WaitFor(p, () => !mob.gameObject.activeSelf, 2);
