@@ -27,7 +27,6 @@ public static partial class Scenes
 
         var ui = Obj("UIPanel");
         game.UIPanel = ui;
-        game.HPGauge = Add<UISlider>(Obj("HPGauge", ui, 200, 680));
         game.CoinWindow = Label("CoinWindow", ui).gameObject;
         game.CoinWindow.transform.localPosition = new Vector3(1180, 640, 0);
         game.CoinWindow.SetActive(false);

@@ -5,18 +5,27 @@ using System.Collections.Generic;
 public class GameData : MonoBehaviour
 {
 	/// <summary>
-	/// Serializable so Unity shows these lists in the inspector, where the balance data is entered.
-	/// </summary>
-	/// <summary>
 	/// The two main dogs; each value is also the index of the dog's key prefix (Lucky, Lack).
 	/// </summary>
-	public enum DogType { Lucky = 0, Lack = 1 }
+	public enum DogType {
+		Lucky = 0,
+		Lack = 1
+	}
 
 	/// <summary>
 	/// Sounds of the pets' room, as indexes into the scene's sound list.
 	/// </summary>
-	public enum SoundKey { Touch = 48, Select = 49, Cancel = 50, BerryDrop = 51, StarDrop = 52 }
+	public enum SoundKey {
+		Touch = 48,
+		Select = 49,
+		Cancel = 50,
+		BerryDrop = 51,
+		StarDrop = 52
+	}
 
+	/// <summary>
+	/// Serializable so Unity shows these lists in the inspector, where the balance data is entered.
+	/// </summary>
 	[Serializable]
 	public class LevelData {
 		public int Level;

@@ -19,7 +19,6 @@ public class GameScript : SceneBase
 	public GameObject EnemyPrefab;
 	public GameObject CoinWindow;
 	public GameObject GameOverWindow;
-	public UISlider HPGauge;
 	public MiniDogFusion MyMiniDogFusion;
 
 	public Vector3 DogPos;
@@ -37,8 +36,7 @@ public class GameScript : SceneBase
 	/// </summary>
 	public float SmashFlightTime = 0.4f;
 	/// <summary>
-	/// Real seconds of the slowdown at a damaging food's smash timing; pet ability 2 lengthens it
-	/// by 0.1 % a point.
+	/// Real seconds of the slowdown at a damaging food's smash timing.
 	/// </summary>
 	public float HelpingSlowTime = 0.5f;
 	/// <summary>
@@ -84,7 +82,6 @@ public class GameScript : SceneBase
 			MyMainDog.InitDog(DogIdx, MyPrefabData);
 
 		DogHP = DogHPMax;
-		UpdateHPGauge();
 
 		ProjPool = new GameObjectPool<GameObject>(5, CreateProj);
 		EnemyPool = new GameObjectPool<GameObject>(2, CreateEnemy);
@@ -411,16 +408,9 @@ public class GameScript : SceneBase
 		if (CurrentState == GameState.GameState_GameOver || Amount == 0)
 			return;
 		DogHP = Mathf.Clamp(DogHP + Amount, 0, DogHPMax);
-		UpdateHPGauge();
 		PreviousDogText = SpawnDamageText((int)(Amount > 0 ? eNumberText.Green : eNumberText.White), Mathf.Abs(Amount), DogPos + new Vector3(0.0f, 80), PreviousDogText);
 		if (DogHP == 0)
 			GameOver();
-	}
-
-	void UpdateHPGauge()
-	{
-		if (HPGauge != null)
-			HPGauge.value = (float)DogHP / (float)DogHPMax;
 	}
 
 	/// <summary>
@@ -462,7 +452,7 @@ public class GameScript : SceneBase
 		if (bHelpingTime)
 			return;
 		bHelpingTime = true;
-		HelpingEndTime = Time.unscaledTime + HelpingSlowTime * (1.0f + MiniDogManager.GetTotalMiniDogAbility(2, MyGameData) * 0.001f);
+		HelpingEndTime = Time.unscaledTime + HelpingSlowTime;
 		Time.timeScale = 0.01f;
 	}
 

@@ -282,11 +282,7 @@ public class MainScene : SceneBase
 			Grade = 2;
 		}
 
-		List<GameData.MiniDogAbilityData> GradeList = MyGameData.MiniDogAbilityList.FindAll(f => f.Grade == Grade && f.ID < GameData.MiniDogMax);
-		if (GradeList.Count == 0)
-		{
-			return;
-		}
+		List<GameData.MiniDogAbilityData> GradeList = MyGameData.MiniDogAbilityList.FindAll(f => f.Grade == Grade);
 		int ID = GradeList[Random.Range(0, GradeList.Count)].ID;
 
 		int EventCode;

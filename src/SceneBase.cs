@@ -23,14 +23,6 @@ public class SceneBase : MonoBehaviour
 			MySoundManager.PlaySfx(idx, NewFadeIn, NewFadeOut, Pitch, Volume);
 	}
 
-	public void PlayBGM(int idx, float Volume = 1.0f)
-	{
-		if (MySoundManager == null && MySoundManagerObj != null)
-			MySoundManager = MySoundManagerObj.GetComponent<SoundManager>();
-		if (MySoundManager != null)
-			MySoundManager.PlayBGM(idx, Volume);
-	}
-
 	/// <summary>
 	/// Plays effect idx of PrefabData.EffectList at Pos. With a destination it flies there and
 	/// calls CallBack with Value; without one, Value is its z rotation. Returns the effect object,

@@ -42,15 +42,14 @@ public class SoundManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns the cue that plays the sound, or null for an index with no clip.
+	/// Plays the clip on a cue from the pool; an index with no clip plays nothing.
 	/// </summary>
-	public GameObject PlaySfx(int idx, float NewFadeIn = 0, float NewFadeOut = 0, float Pitch = 1.0f, float Volume = 1.0f)
+	public void PlaySfx(int idx, float NewFadeIn = 0, float NewFadeOut = 0, float Pitch = 1.0f, float Volume = 1.0f)
 	{
-		if (SfxList == null || idx < 0 || idx >= SfxList.Count || SfxList[idx] == null) return null;
+		if (SfxList == null || idx < 0 || idx >= SfxList.Count || SfxList[idx] == null) return;
 		GameObject CueObj = CuePool.pop();
 		CueObj.SetActive(true);
 		CueObj.GetComponent<SoundCue>().PlaySfx(SfxList[idx], this, NewFadeIn, NewFadeOut, Pitch, Volume);
-		return CueObj;
 	}
 
 	public void StopSfx(GameObject CueObj)

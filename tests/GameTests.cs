@@ -138,7 +138,6 @@ public class GameTests
         Game.DogHP = 50;
         WaitFor(p, () => Game.DogHP != 50);
         Assert.Equal(hp, Game.DogHP);
-        Assert.Equal(hp / 100f, Game.HPGauge.value, 3);
         Assert.Contains((font, text, false), Texts());
         Assert.Equal(1f, Time.timeScale);
     }
