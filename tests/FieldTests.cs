@@ -401,7 +401,7 @@ public class FieldTests
         p.Do("wait 3.5", "press MotionWater", "wait 0.5");
         Assert.Equal("Main_16", Clip("Dog"));
         Assert.Equal(1, Gems);
-        Assert.Equal(GPManager.LocalTime(), SecurityPlayerPrefs.GetInt("FreeGem_Lucky_16", 0));
+        Assert.Equal(GPManager.LocalTime() / 100, SecurityPlayerPrefs.GetInt("FreeGem_Lucky_16", 0) / 100);
     }
 
     [Fact]

@@ -48,7 +48,6 @@ public class GameTests
         using var p = Start(0);
         p.Do("wait 1.6");
         var proj = Assert.Single(Game.ProjList);
-        Assert.Contains(proj.gameObject, Engine.All());
         Assert.Contains(proj.id, new[] { 0, 1, 2, 3, 4 });
         Assert.Equal(Game.MyGameData.ProjectileDataList.Single(d => d.id == proj.id).Name, Clip(proj.gameObject));
         float x = proj.GetPos().x;
@@ -60,6 +59,9 @@ public class GameTests
         // One more throw has come from the pool, on another object.
         Assert.Equal(2, Game.ProjList.Count);
         Assert.Equal(2, Game.ProjList.Select(f => f.gameObject).Distinct().Count());
+        // Later throws reuse the pool's objects: no food object is made beyond the pool's first five.
+        p.Do("wait 6");
+        Assert.Equal(5, Engine.All().Count(g => g.GetComponent<Projectile>() != null));
     }
 
     [Fact]

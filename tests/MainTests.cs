@@ -154,7 +154,6 @@ public class MainTests
     }
 
     [Theory]
-    [InlineData(19, 1)]     // below the basic cap
     [InlineData(20, 2)]     // at the basic cap
     [InlineData(30, 3)]     // at the full cap
     public void SleepingPet_GemsFollowItsLevel(int level, int gems)

@@ -47,8 +47,10 @@ public class MiniDogTests
         p.Do("release MiniDogBG", "wait 0.5");
         Assert.Equal(start + new Vector3(-100, 0, 0), Cam);
 
-        // A new drag goes on from where the camera was left.
-        p.Do("press MiniDogBG 600 300", "drag MiniDogBG 550 300 0.2", "release MiniDogBG");
+        // After the release, a new drag's first move only arms it; then it goes on from where the camera was left.
+        p.Do("press MiniDogBG 600 300", "drag MiniDogBG 550 300");
+        Assert.Equal(start + new Vector3(-100, 0, 0), Cam);
+        p.Do("drag MiniDogBG 550 300 0.2", "release MiniDogBG");
         Assert.Equal(start + new Vector3(-50, 0, 0), Cam);
     }
 

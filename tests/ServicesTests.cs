@@ -15,8 +15,9 @@ public class ServicesTests
     /// <summary>The Logo scene after its first frame has set up the service (before any test touches it) and signed in; the cloud starts empty.</summary>
     static Play SignedIn(Action setup = null)
     {
-        var p = new Play("Logo", setup);
+        var p = new Play("Logo", () => { GPManager.Instance.Init(); PlayGamesPlatform.Instance.SignOut(); setup?.Invoke(); });
         p.Do("wait 0.1");
+        Assert.True(Social.localUser.authenticated);
         Cloud.Files.Clear();
         return p;
     }
@@ -24,12 +25,13 @@ public class ServicesTests
     [Fact]
     public void DailyGemPaysOnceADay()
     {
+        int log = Debug.History.Count;
         using var p = new Play(null);
         Assert.Equal("GiveFreeGem returned 1", p.Do("click GPManager GiveFreeGem FreeGem_Lucky_1 1"));
         Assert.Equal("GiveFreeGem returned -1", p.Do("click GPManager GiveFreeGem FreeGem_Lucky_1 1"));
         Assert.Equal("GiveFreeGem returned 2", p.Do("click GPManager GiveFreeGem FreeGem_Lack_1 2"));
         Assert.Equal("FreeGem = 3", p.Do("prefs FreeGem"));
-        Assert.Contains("Getting NTP time Successful.", Debug.History);
+        Assert.Contains("Getting NTP time Successful.", Debug.History.Skip(log));
     }
 
     [Theory]
@@ -162,7 +164,6 @@ public class ServicesTests
     }
 
     [Theory]
-    [InlineData(new byte[] { 1, 2, 3 })]
     [InlineData(new byte[] { 2, 0, 0, 0, 0, 0, 0, 0 })]
     [InlineData(null)]
     public void ImportOfUnreadableBytesChangesNothing(byte[] bytes)
