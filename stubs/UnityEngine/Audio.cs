@@ -14,14 +14,11 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake;
         public float time;
         public bool isPlaying { get; private set; }
 
         public void Play() { time = 0; isPlaying = clip != null; }
         public void Stop() { isPlaying = false; time = 0; }
-        public void Pause() { isPlaying = false; }
 
         void Update()
         {

@@ -1,4 +1,4 @@
-// Stand-in for the engine's (Unity's) Time, Input, Debug, Application, Screen, Camera and enums; Input is set by the host.
+// Stand-in for the engine's (Unity's) Time, Input, Debug, Application, Camera and enums; Input is set by the host.
 using System;
 using System.Collections.Generic;
 
@@ -27,25 +27,22 @@ namespace UnityEngine
         internal static void Reset() { scaledDelta = unscaled = scaled = 0; frameCount = 0; timeScale = 1f; }
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
-        static readonly HashSet<int> down = new HashSet<int>(), held = new HashSet<int>(), up = new HashSet<int>();
+        static readonly HashSet<int> down = new HashSet<int>();
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         public static Vector3 mousePosition;
         public static bool GetMouseButtonDown(int b) => down.Contains(b);
-        public static bool GetMouseButton(int b) => held.Contains(b);
-        public static bool GetMouseButtonUp(int b) => up.Contains(b);
         public static bool GetKey(KeyCode k) => keys.Contains(k);
-        public static bool GetKeyDown(KeyCode k) => keys.Contains(k);
-        /// <summary>Host side: a button goes down (held until released); the down event lasts one frame.</summary>
-        public static void Press(int b = 0) { down.Add(b); held.Add(b); }
-        public static void Release(int b = 0) { held.Remove(b); up.Add(b); }
+        /// <summary>Host side: a button goes down; the down event lasts one frame.</summary>
+        public static void Press(int b = 0) { down.Add(b); }
+        public static void Release(int b = 0) { }
         /// <summary>Host side: the key is held for the next frame.</summary>
         public static void PressKey(KeyCode k) => keys.Add(k);
-        internal static void EndFrame() { down.Clear(); up.Clear(); keys.Clear(); }
-        internal static void Reset() { EndFrame(); held.Clear(); mousePosition = Vector3.zero; }
+        internal static void EndFrame() { down.Clear(); keys.Clear(); }
+        internal static void Reset() { EndFrame(); mousePosition = Vector3.zero; }
     }
 
     public static class Debug
@@ -58,8 +55,8 @@ namespace UnityEngine
         public static void LogException(Exception e) => Log("Exception: " + e);
     }
 
-    public enum RuntimePlatform { WindowsEditor, OSXEditor, LinuxPlayer, Android, IPhonePlayer }
-    public enum SystemLanguage { Chinese, English, Japanese, Korean, Unknown }
+    public enum RuntimePlatform { LinuxPlayer, Android }
+    public enum SystemLanguage { Chinese, English, Japanese, Korean }
 
     public static class Application
     {
@@ -69,17 +66,10 @@ namespace UnityEngine
         public static bool isQuitting { get; private set; }
         /// <summary>Quits; as the engine does on quit, the PlayerPrefs are written first.</summary>
         public static void Quit() { isQuitting = true; PlayerPrefs.Save(); Debug.Log("Application.Quit"); }
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
-    }
-
-    public static class Screen
-    {
-        public static int width = 1280, height = 720;
     }
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 360f;
         /// <summary>The first enabled camera tagged MainCamera, or any camera.</summary>
         public static Camera main
         {

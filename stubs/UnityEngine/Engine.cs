@@ -9,14 +9,12 @@ namespace UnityEngine
     public static class Engine
     {
         static readonly List<GameObject> roots = new List<GameObject>();
-        static readonly List<(float due, Action act)> later = new List<(float, Action)>();
         static readonly List<Action> endOfFrame = new List<Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         internal static void Register(GameObject go) { if (!roots.Contains(go)) roots.Add(go); }
         internal static void Unregister(GameObject go) => roots.Remove(go);
         internal static bool IsLive(GameObject root) => roots.Contains(root);
-        internal static void Later(float t, Action a) => later.Add((Time.time + t, a));
         internal static void AtEndOfFrame(Action a) => endOfFrame.Add(a);
 
         /// <summary>True while a scene builder runs: Awake and OnEnable wait for EndLoad.</summary>
@@ -48,7 +46,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var g in roots.ToArray()) g.DestroyNow();
-            roots.Clear(); later.Clear(); endOfFrame.Clear();
+            roots.Clear(); endOfFrame.Clear();
             Time.Reset(); Input.Reset();
         }
 
@@ -74,7 +72,6 @@ namespace UnityEngine
             foreach (var mb in All().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList()) mb.RunInvokes();
             foreach (var mb in Live()) mb.RunCoroutines();
             foreach (var mb in Live()) if (mb.isActiveAndEnabled && mb.started) Call(mb, "LateUpdate", null);
-            foreach (var l in later.Where(l => l.due <= Time.time).ToList()) { later.Remove(l); l.act(); }
             Input.EndFrame();
             var eof = endOfFrame.ToList();
             endOfFrame.Clear();

@@ -25,8 +25,6 @@ namespace UnityEngine
             if (register) Engine.Register(this);
         }
 
-        public GameObject gameObject => this;
-
         public bool activeInHierarchy
         {
             get
@@ -77,13 +75,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal void RemoveComponent(Component c)
-        {
-            if (c is Behaviour b) { b.Deactivate(); b.SendMessage("OnDestroy", SendMessageOptions.DontRequireReceiver); }
-            c.destroyed = true;
-            components.Remove(c);
-        }
-
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
@@ -122,8 +113,6 @@ namespace UnityEngine
             foreach (var c in components) c.destroyed = true;
             destroyed = true;
         }
-
-        public static GameObject Find(string name) => Engine.All().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -134,13 +123,7 @@ namespace UnityEngine
         public GameObject gameObject { get => go; internal set => go = value; }
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
-        public string tag { get => go.tag; set => go.tag = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type t) => go.GetComponent(t);
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(method, value, options);
-        public void SendMessage(string method, SendMessageOptions options) => go.SendMessage(method, null, options);
     }
 
     public class Behaviour : Component
@@ -185,10 +168,7 @@ namespace UnityEngine
 
         public Transform parent { get => _parent; set => SetParent(value); }
         public Transform root => _parent == null ? this : _parent.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
         public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
-        public IEnumerator<Transform> GetEnumerator() => children.ToList().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -214,7 +194,5 @@ namespace UnityEngine
         }
         public Quaternion rotation { get => localRotation; set => localRotation = value; }
         public Vector3 eulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-        public void Translate(Vector3 d) { localPosition += d; }
     }
 }

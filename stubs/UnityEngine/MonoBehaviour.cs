@@ -7,15 +7,12 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        [NonSerialized] internal List<(string method, float due, float repeat)> invokes = new List<(string, float, float)>();
+        [NonSerialized] internal List<(string method, float due)> invokes = new List<(string, float)>();
         [NonSerialized] internal List<Coroutine> coroutines = new List<Coroutine>();
 
-        public void Invoke(string method, float time) => invokes.Add((method, Time.time + time, -1f));
-        public void InvokeRepeating(string method, float time, float repeat) => invokes.Add((method, Time.time + time, repeat));
-        public void CancelInvoke() => invokes.Clear();
+        public void Invoke(string method, float time) => invokes.Add((method, Time.time + time));
         public void CancelInvoke(string method) => invokes.RemoveAll(i => i.method == method);
         public bool IsInvoking(string method) => invokes.Exists(i => i.method == method);
-        public bool IsInvoking() => invokes.Count > 0;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -24,8 +21,6 @@ namespace UnityEngine
             co.Advance();
             return co;
         }
-        public Coroutine StartCoroutine(string method) => StartCoroutine((IEnumerator)Engine.Invoke(this, method, null));
-        public void StopCoroutine(Coroutine co) { if (co != null) { co.done = true; coroutines.Remove(co); } }
         public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; coroutines.Clear(); }
 
         internal override void Deactivate()
@@ -45,7 +40,6 @@ namespace UnityEngine
                 if (best < 0 || destroyed) return;
                 var inv = invokes[best];
                 invokes.RemoveAt(best);
-                if (inv.repeat > 0) invokes.Add((inv.method, inv.due + inv.repeat, inv.repeat));
                 Engine.Invoke(this, inv.method, null);
             }
         }
@@ -59,8 +53,6 @@ namespace UnityEngine
                 if (co.done) coroutines.Remove(co);
             }
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }

@@ -20,7 +20,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object o) => o is Object ob ? this == ob : (o == null && destroyed);
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
@@ -37,19 +36,8 @@ namespace UnityEngine
                 if (g.activeInHierarchy && g.GetComponent(t) is Component c) return c;
             return null;
         }
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-
-        public static void Destroy(Object o) => Destroy(o, 0f);
-        public static void Destroy(Object o, float t)
-        {
-            if (IsNull(o)) return;
-            if (t > 0) { Engine.Later(t, () => Destroy(o)); return; }
-            if (o is GameObject go) go.DestroyNow();
-            else if (o is Component c) c.gameObject.RemoveComponent(c);
-        }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, null, null, parent);
 

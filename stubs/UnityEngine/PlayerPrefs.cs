@@ -25,17 +25,13 @@ namespace UnityEngine
 
         static void Put<T>(string key, T v) => values[key] = JsonSerializer.SerializeToElement(v);
         public static void SetInt(string key, int v) => Put(key, v);
-        public static void SetFloat(string key, float v) => Put(key, v);
         public static void SetString(string key, string v) => Put(key, v ?? "");
         public static int GetInt(string key, int def = 0) =>
             values.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int i) ? i : def;
-        public static float GetFloat(string key, float def = 0f) =>
-            values.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : def;
         public static string GetString(string key, string def = "") =>
             values.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.String ? e.GetString() : def;
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteKey(string key) => values.Remove(key);
-        public static void DeleteAll() => values.Clear();
         public static void Save()
         {
             if (path != null) File.WriteAllText(path, JsonSerializer.Serialize(values));
