@@ -84,7 +84,6 @@ public class Commands
             }
             case "release":
                 if (go == null) return "no object " + a[1];
-                Input.Release(0);
                 Send(go, "OnMouseUp");
                 Engine.Step(Frame);
                 break;
@@ -92,7 +91,6 @@ public class Commands
                 if (a.Length > 2) Input.mousePosition = new Vector3(F(a[1]), F(a[2]));
                 Input.Press(0);
                 Engine.Step(Frame);
-                Input.Release(0);
                 break;
             case "click":
                 result = Click(a);

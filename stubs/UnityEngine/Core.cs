@@ -38,7 +38,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode k) => keys.Contains(k);
         /// <summary>Host side: a button goes down; the down event lasts one frame.</summary>
         public static void Press(int b = 0) { down.Add(b); }
-        public static void Release(int b = 0) { }
         /// <summary>Host side: the key is held for the next frame.</summary>
         public static void PressKey(KeyCode k) => keys.Add(k);
         internal static void EndFrame() { down.Clear(); keys.Clear(); }
