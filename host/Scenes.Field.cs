@@ -130,16 +130,6 @@ public static partial class Scenes
         return go;
     }
 
-    /// <summary>A shade child on the ground line and the Effect_Shade that moves it.</summary>
-    static void Shade(GameObject owner, string name, float fixedY)
-    {
-        var shade = Add<Effect_Shade>(owner);
-        shade.ShadeEffect = Obj(name, owner);
-        Add<tk2dSprite>(shade.ShadeEffect);
-        shade.FixedY = fixedY;
-        shade.ShadeEffect.SetActive(false);
-    }
-
     static readonly tk2dSpriteCollectionData FoodCollection =
         new tk2dSpriteCollectionData(Enumerable.Range(0, 10).Select(i => "food_" + i).ToArray());
 

@@ -1,4 +1,4 @@
-// The Game scene (play): the dog, the UI panel (HP gauge, coin window, game over window, FPS label), the attached pet's fusion object and the play prefabs (food, enemies, gauge, damage text, pets).
+// The Game scene (play): the dog, the UI panel (coin window, game over window, FPS label), the attached pet's fusion object and the play prefabs (food, enemies, gauge, damage text, pets).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -27,15 +27,11 @@ public static partial class Scenes
 
         var ui = Obj("UIPanel");
         game.UIPanel = ui;
-        game.CoinWindow = Label("CoinWindow", ui).gameObject;
-        game.CoinWindow.transform.localPosition = new Vector3(1180, 640, 0);
+        game.CoinWindow = Label("CoinWindow", ui, "", 1180, 640).gameObject;
         game.CoinWindow.SetActive(false);
-        game.GameOverWindow = Label("GameOverWindow", ui, "Game Over").gameObject;
-        game.GameOverWindow.transform.localPosition = new Vector3(640, 360, 0);
+        game.GameOverWindow = Label("GameOverWindow", ui, "Game Over", 640, 360).gameObject;
         game.GameOverWindow.SetActive(false);
-        var fps = Label("FPSCounter", ui);
-        fps.transform.localPosition = new Vector3(40, 700, 0);
-        Add<FPSCounter>(fps.gameObject);
+        Add<FPSCounter>(Label("FPSCounter", ui, "", 40, 700).gameObject);
 
         game.EnemyGaugeUI = GameGaugePrefab();
         game.DamageTextPrefab = GameDamageTextPrefab();
@@ -61,7 +57,7 @@ public static partial class Scenes
         Add<tk2dSprite>(fusionGo).placeholderSize = new Vector2(100, 100);
         Add<tk2dSpriteAnimator>(fusionGo);
         Add<Rigidbody2D>(fusionGo).gravityScale = 0;
-        GameShade(fusionGo, false);
+        Shade(fusionGo, "Shade", GameGroundY);
         var fusion = Add<MiniDogFusion>(fusionGo);
         fusion.MyGameScene = game;
         game.MyMiniDogFusion = fusion;
@@ -75,17 +71,8 @@ public static partial class Scenes
         Add<tk2dSprite>(go).placeholderSize = new Vector2(size, size);
         Add<tk2dSpriteAnimator>(go);
         Add<Rigidbody2D>(go);
-        GameShade(go, true);
+        Shade(go, "Shade", GameGroundY);
         return go;
-    }
-
-    static void GameShade(GameObject owner, bool prefab)
-    {
-        var shade = prefab ? Prefab("Shade", owner) : Obj("Shade", owner);
-        Add<tk2dSprite>(shade);
-        var s = Add<Effect_Shade>(owner);
-        s.ShadeEffect = shade;
-        s.FixedY = GameGroundY;
     }
 
     /// <summary>A food template: its Projectile id, a sprite and a looping clip named after it.</summary>

@@ -28,8 +28,7 @@ public static partial class Scenes
         ciFade.to = 1f;
         logo.CI = ci;
 
-        var arrow = Sprite("Arrow", go, "Arrow").gameObject;
-        arrow.transform.localPosition = new Vector3(560, -300, 0);
+        var arrow = Sprite("Arrow", go, "Arrow", 560, -300).gameObject;
         var arrowMove = Tween<TweenPosition>(arrow, 0.5f);
         arrowMove.from = new Vector3(560, -300, 0);
         arrowMove.to = new Vector3(560, -280, 0);
@@ -58,14 +57,5 @@ public static partial class Scenes
         loading.ScrollBar = Add<UIScrollBar>(Obj("ScrollBar", go)).gameObject;
         loading.ValueText = Label("ValueText", go, "0%").gameObject;
         loading.LoadingTip = Sprite("LoadingTip", go, "FeedogTip1").gameObject;
-    }
-
-    /// <summary>A scene tween that waits for the script to play it.</summary>
-    static T Tween<T>(GameObject go, float duration) where T : UITweener
-    {
-        var t = Add<T>(go);
-        t.duration = duration;
-        t.enabled = false;
-        return t;
     }
 }

@@ -23,11 +23,7 @@ public static partial class Scenes
         Add<tk2dSprite>(go).placeholderSize = new Vector2(100, 100);
         Add<tk2dSpriteAnimator>(go).Library = library;
         Add<BoxCollider2D>(go).size = new Vector2(100, 100);
-        var shade = Add<Effect_Shade>(go);
-        shade.ShadeEffect = Obj("Shade", go);
-        Add<tk2dSprite>(shade.ShadeEffect);
-        shade.ShadeEffect.SetActive(false);
-        shade.FixedY = 100;
+        Shade(go, "Shade", 100);
         var pet = Add<MiniDog>(go);
         pet.DogID = id;
         pet.AnimIdle = PetClip(id, "idle");
@@ -58,18 +54,9 @@ public static partial class Scenes
     /// <summary>A UI label that counts to its value (UILabel_SmoothValue).</summary>
     static GameObject RoomValueLabel(string name, GameObject parent, float x, float y)
     {
-        var l = Label(name, parent, "0");
-        l.transform.localPosition = new Vector3(x, y, 0);
+        var l = Label(name, parent, "0", x, y);
         Add<UILabel_SmoothValue>(l.gameObject);
         return l.gameObject;
-    }
-
-    /// <summary>A tween that waits until the code plays it.</summary>
-    static T StillTween<T>(GameObject go) where T : UITweener
-    {
-        var t = Add<T>(go);
-        t.enabled = false;
-        return t;
     }
 
     /// <summary>A window that SSTween opens and closes: it sits at OrigTrans and leaves toward DeltaTrans. Starts hidden.</summary>
@@ -90,14 +77,12 @@ public static partial class Scenes
     {
         var go = Obj(name, parent, x, y);
         Add<UISprite>(go).spriteName = "arrow";
-        var tp = StillTween<TweenPosition>(go);
+        var tp = Tween<TweenPosition>(go, 0.5f);
         tp.from = new Vector3(x, y + 20, 0);
         tp.to = new Vector3(x, y, 0);
-        tp.duration = 0.5f;
-        var ta = StillTween<TweenAlpha>(go);
+        var ta = Tween<TweenAlpha>(go, 0.3f);
         ta.from = 0f;
         ta.to = 1f;
-        ta.duration = 0.3f;
         Add<UIArrow>(go);
         go.SetActive(false);
         return go;
@@ -106,8 +91,7 @@ public static partial class Scenes
     /// <summary>A button with a sprite.</summary>
     static GameObject RoomButton(string name, GameObject parent, string sprite, float x = 0, float y = 0)
     {
-        var s = Sprite(name, parent, sprite);
-        s.transform.localPosition = new Vector3(x, y, 0);
+        var s = Sprite(name, parent, sprite, x, y);
         Add<UIButton>(s.gameObject).normalSprite = sprite;
         return s.gameObject;
     }
@@ -117,20 +101,14 @@ public static partial class Scenes
     {
         var go = Obj(name, parent, x, y);
         Add<UISprite>(go);
-        var tp = StillTween<TweenPosition>(go);
+        var tp = Tween<TweenPosition>(go, 0.3f);
         tp.from = new Vector3(x, y - 600, 0);
         tp.to = new Vector3(x, y, 0);
-        tp.duration = 0.3f;
         go.SetActive(active);
         return go;
     }
 
-    static GameObject RoomText(string name, GameObject parent, float x = 0, float y = 0)
-    {
-        var l = Label(name, parent);
-        l.transform.localPosition = new Vector3(x, y, 0);
-        return l.gameObject;
-    }
+    static GameObject RoomText(string name, GameObject parent, float x = 0, float y = 0) => Label(name, parent, "", x, y).gameObject;
 
     /// <summary>A basket-scene part: a tk2d sprite, hidden until the reward sequence shows it.</summary>
     static GameObject BoxPart(string name, GameObject parent, float x, float y, params string[] sprites)
@@ -159,10 +137,9 @@ public static partial class Scenes
         m.BoxShineBG = BoxPart("BoxShineBG", go, 640, 360);
         m.BoxShineLine = BoxPart("BoxShineLine", go, 640, 360);
         m.BoxBasket = BoxPart("BoxBasket", go, 640, 200);
-        var basketTP = StillTween<Tk2dTweenPosition>(m.BoxBasket);
+        var basketTP = Tween<Tk2dTweenPosition>(m.BoxBasket, 0.5f);
         basketTP.from = new Vector3(640, -200, 0);
         basketTP.to = new Vector3(640, 200, 0);
-        basketTP.duration = 0.5f;
         m.BoxDogHand = BoxPart("BoxDogHand", go, 640, 260, "basket_foot_0", "basket_foot_1", "basket_foot_2");
         m.BoxDog = BoxPart("BoxDog", go, 640, 300);
         Add<tk2dSpriteAnimator>(m.BoxDog).Library = PetLibrary();
@@ -170,9 +147,8 @@ public static partial class Scenes
         {
             m.BoxStarList.Add(BoxPart("BoxStar" + i, go, 540 + i * 100, 420));
             var heart = BoxPart("BoxHeart" + i, go, 560 + i * 80, 240);
-            StillTween<Tk2dTweenPosition>(heart).duration = 0.5f;
-            var ts = StillTween<Tk2dTweenScale>(heart);
-            ts.duration = 0.5f;
+            Tween<Tk2dTweenPosition>(heart, 0.5f);
+            Tween<Tk2dTweenScale>(heart, 0.5f);
             m.BoxHeartList.Add(heart);
         }
         for (int i = 0; i < 4; i++)
@@ -234,11 +210,10 @@ public static partial class Scenes
 
         var levelUp = m.LevelUp = Obj("LevelUp", buttonWindow);
         Add<UISprite>(levelUp).spriteName = "level_up";
-        StillTween<TweenPosition>(levelUp).duration = 0.5f;
-        var la = StillTween<TweenAlpha>(levelUp);
+        Tween<TweenPosition>(levelUp, 0.5f);
+        var la = Tween<TweenAlpha>(levelUp, 1f);
         la.from = 1f;
         la.to = 0f;
-        la.duration = 1f;
         levelUp.SetActive(false);
         return m;
     }
@@ -282,10 +257,7 @@ public static partial class Scenes
         root.TutoFeedArrow = TutoArrow("TutoFeedArrow", root.ButtonWindow, 100, 200);
         root.TutoFusionArrow = TutoArrow("TutoFusionArrow", root.ButtonWindow, 200, 200);
     }
-}
 
-public static partial class Scenes
-{
     /// <summary>
     /// Starts the pets placed in the pets' room, as MiniDogManager.Init does for the pets it spawns:
     /// each gets the manager (for the room's effects and sounds) and its data. The room has no

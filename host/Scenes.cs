@@ -87,16 +87,35 @@ public static partial class Scenes
         return go;
     }
 
-    static UILabel Label(string name, GameObject parent, string text = "")
+    /// <summary>A scene tween that waits for the script to play it.</summary>
+    static T Tween<T>(GameObject go, float duration) where T : UITweener
     {
-        var l = Add<UILabel>(Obj(name, parent));
+        var t = Add<T>(go);
+        t.duration = duration;
+        t.enabled = false;
+        return t;
+    }
+
+    /// <summary>A shade child on the ground line and the Effect_Shade that moves it; hidden until Init.</summary>
+    static void Shade(GameObject owner, string name, float fixedY)
+    {
+        var shade = Add<Effect_Shade>(owner);
+        shade.ShadeEffect = Obj(name, owner);
+        Add<tk2dSprite>(shade.ShadeEffect);
+        shade.FixedY = fixedY;
+        shade.ShadeEffect.SetActive(false);
+    }
+
+    static UILabel Label(string name, GameObject parent, string text = "", float x = 0, float y = 0)
+    {
+        var l = Add<UILabel>(Obj(name, parent, x, y));
         l.text = text;
         return l;
     }
 
-    static UISprite Sprite(string name, GameObject parent, string sprite = "")
+    static UISprite Sprite(string name, GameObject parent, string sprite = "", float x = 0, float y = 0)
     {
-        var s = Add<UISprite>(Obj(name, parent));
+        var s = Add<UISprite>(Obj(name, parent, x, y));
         s.spriteName = sprite;
         return s;
     }

@@ -128,15 +128,12 @@ public class GameScript : SceneBase
 
 	GameObject CreateProj()
 	{
-		GameObject Obj = Instantiate(ProjectilePrefab) as GameObject;
-		Obj.SetActive(false);
-		return Obj;
+		return InstantiateHidden(ProjectilePrefab);
 	}
 
 	GameObject CreateEnemy()
 	{
-		GameObject Obj = Instantiate(EnemyPrefab) as GameObject;
-		Obj.SetActive(false);
+		GameObject Obj = InstantiateHidden(EnemyPrefab);
 		Obj.GetComponent<Enemy>().PreInit(this);
 		return Obj;
 	}

@@ -51,18 +51,23 @@ public class SceneBase : MonoBehaviour
 	{
 	}
 
+	/// <summary>
+	/// A pooled object: a clone of Prefab that waits hidden until it is used.
+	/// </summary>
+	protected GameObject InstantiateHidden(GameObject Prefab)
+	{
+		GameObject Obj = Instantiate(Prefab) as GameObject;
+		Obj.SetActive(false);
+		return Obj;
+	}
+
 	GameObject SpawnEffect(GameObject Prefab, Vector3 Pos, Vector3 Dest, System.Action<int> CallBack, float Scale, int Value)
 	{
 		if (Prefab == null) return null;
 		GameObjectPool<GameObject> Pool;
 		if (!EffectPools.TryGetValue(Prefab, out Pool))
 		{
-			Pool = new GameObjectPool<GameObject>(2, () =>
-			{
-				GameObject Obj = Instantiate(Prefab) as GameObject;
-				Obj.SetActive(false);
-				return Obj;
-			});
+			Pool = new GameObjectPool<GameObject>(2, () => InstantiateHidden(Prefab));
 			EffectPools[Prefab] = Pool;
 		}
 		GameObject EffectObj = Pool.pop();

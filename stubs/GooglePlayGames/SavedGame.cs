@@ -18,23 +18,14 @@ namespace GooglePlayGames.BasicApi.SavedGame
         string Filename { get; }
     }
 
+    /// <summary>A metadata change; nothing here reads a file's description or played time, so none is kept.</summary>
     public class SavedGameMetadataUpdate
     {
-        /// <summary>Null when the description is left as it was.</summary>
-        public string UpdatedDescription { get; private set; }
-        /// <summary>Null when the played time is left as it was.</summary>
-        public TimeSpan? UpdatedPlayedTime { get; private set; }
-
         public class Builder
         {
-            string description;
-            TimeSpan? playedTime;
-
-            public Builder WithUpdatedDescription(string description) { this.description = description; return this; }
-            public Builder WithUpdatedPlayedTime(TimeSpan playedTime) { this.playedTime = playedTime; return this; }
-
-            public SavedGameMetadataUpdate Build() =>
-                new SavedGameMetadataUpdate { UpdatedDescription = description, UpdatedPlayedTime = playedTime };
+            public Builder WithUpdatedDescription(string description) => this;
+            public Builder WithUpdatedPlayedTime(TimeSpan playedTime) => this;
+            public SavedGameMetadataUpdate Build() => new SavedGameMetadataUpdate();
         }
     }
 
@@ -48,7 +39,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
     }
 
     /// <summary>
-    /// Keeps each file's bytes and metadata in memory. Needs a signed-in user and saved games enabled in the
+    /// Keeps each file's bytes in memory. Needs a signed-in user and saved games enabled in the
     /// configuration; otherwise every request fails. One copy per file, so there is never a conflict to resolve.
     /// </summary>
     public class SavedGameClient : ISavedGameClient
@@ -56,8 +47,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
         class Metadata : ISavedGameMetadata
         {
             public string Filename { get; set; }
-            public string Description { get; set; } = "";
-            public TimeSpan TotalTimePlayed { get; set; }
         }
 
         readonly PlayGamesPlatform platform;
@@ -95,11 +84,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
             if (status == SavedGameRequestStatus.Success && (metadata == null || !this.metadata.TryGetValue(metadata.Filename, out meta) || updatedBinaryData == null))
                 status = SavedGameRequestStatus.InternalError;
             if (status == SavedGameRequestStatus.Success)
-            {
                 Files[meta.Filename] = (byte[])updatedBinaryData.Clone();
-                if (updateForMetadata?.UpdatedDescription != null) meta.Description = updateForMetadata.UpdatedDescription;
-                if (updateForMetadata?.UpdatedPlayedTime != null) meta.TotalTimePlayed = updateForMetadata.UpdatedPlayedTime.Value;
-            }
             PlayGamesPlatform.Log("Commit " + metadata?.Filename + " (" + updatedBinaryData?.Length + " bytes): " + status);
             callback?.Invoke(status, meta);
         }
