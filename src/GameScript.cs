@@ -411,7 +411,8 @@ public class GameScript : SceneBase
 	}
 
 	/// <summary>
-	/// The pet breaks away, and the game over window shows.
+	/// The pet breaks away, the game over window shows, and a story index other than 0 is saved,
+	/// so that the next start goes to the main room.
 	/// </summary>
 	void GameOver()
 	{
@@ -422,6 +423,7 @@ public class GameScript : SceneBase
 		if (MyMiniDogFusion != null)
 			MyMiniDogFusion.PlayFusionBreakScene();
 		GameOverWindow.SetActive(true);
+		SecurityPlayerPrefs.SetInt("xbxh", 1);
 		SecurityPlayerPrefs.Save();
 	}
 

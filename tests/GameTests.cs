@@ -242,6 +242,8 @@ public class GameTests
         WaitFor(p, () => Game.DogHP == 0);
         Assert.Equal(GameScript.GameState.GameState_GameOver, Game.GetCurrentGameState());
         Assert.True(Play.Find("GameOverWindow").activeSelf);
+        // The story index is saved, so the next start goes to the main room.
+        Assert.Equal(1, SecurityPlayerPrefs.GetInt("xbxh", 0));
         var mob = Mob;
         p.Do("wait 3");
         // No more food is thrown or eaten, and the enemy loops its heal clip with its gauge hidden.
