@@ -218,14 +218,9 @@ public static partial class Scenes
         return m;
     }
 
-    /// <summary>The main room: the dog, the pets and their manager, the value and button bars, the shop, the alarm, the tutorial arrows.</summary>
-    public static void Main()
+    /// <summary>The room's UI on its root: the value and button bars, the shop, the alarm and the black cover. Returns the UI root.</summary>
+    static GameObject RoomUI(MainScene root)
     {
-        MainCamera();
-        var root = NewSceneRoot<MainScene>("MainScene");
-        root.MyPrefabData.MiniDogList = PetPrefabs();
-        root.MyMainDog = NewDog(root.gameObject, 1000, 200);
-
         var ui = Obj("UIRoot");
         root.ValueWindow = Obj("ValueWindow", ui, 0, 680);
         root.CoinText = RoomValueLabel("CoinText", root.ValueWindow, 1100, 0);
@@ -250,37 +245,29 @@ public static partial class Scenes
 
         root.Black = Sprite("Black", ui, "black").gameObject;
         root.Black.SetActive(false);
-
         root.MyMiniDogManager = NewMiniDogManager(root.ButtonWindow, ui);
+        return ui;
+    }
 
+    /// <summary>The main room: the dog, the pets and their manager, the room's UI, the tutorial arrows.</summary>
+    public static void Main()
+    {
+        MainCamera();
+        var root = NewSceneRoot<MainScene>("MainScene");
+        root.MyPrefabData.MiniDogList = PetPrefabs();
+        root.MyMainDog = NewDog(root.gameObject, 1000, 200);
+
+        var ui = RoomUI(root);
         root.TutoMiniDogArrow = TutoArrow("TutoMiniDogArrow", ui, 300, 500);
         root.TutoFeedArrow = TutoArrow("TutoFeedArrow", root.ButtonWindow, 100, 200);
         root.TutoFusionArrow = TutoArrow("TutoFusionArrow", root.ButtonWindow, 200, 200);
     }
 
     /// <summary>
-    /// Starts the pets placed in the pets' room, as MiniDogManager.Init does for the pets it spawns:
-    /// each gets the manager (for the room's effects and sounds) and its data. The room has no
-    /// code of its own that does it.
-    /// </summary>
-    class MiniDogStarter : MonoBehaviour
-    {
-        public MiniDogManager Manager;
-        public List<GameObject> Pets;
-
-        void Start()
-        {
-            foreach (var pet in Pets)
-            {
-                var mini = pet.GetComponent<MiniDog>();
-                mini.Init(Manager, null, MiniDogManager.GetMiniDogData(mini.DogID, Manager.MyMainScene.MyGameData));
-            }
-        }
-    }
-
-    /// <summary>
-    /// The pets' room: MiniDogScene with its pets, the background that drags the tk2d camera, and the
-    /// main room's root and a pet manager (not started: no pet pool here) for the pets' effects and sounds.
+    /// The pets' room: MiniDogScene with its pets and the room's pet manager, the background that drags
+    /// the tk2d camera, and the main room's root and UI for the pets' effects, sounds, gems and info
+    /// window. Neither the root nor the manager starts here (no pet pool); the manager's public caches
+    /// are set as the scene file holds them.
     /// </summary>
     public static void MiniDog()
     {
@@ -291,19 +278,18 @@ public static partial class Scenes
 
         var root = NewSceneRoot<MainScene>("MainScene");
         root.enabled = false;
-        var manager = Add<MiniDogManager>(Obj("MiniDogManager"));
+        RoomUI(root);
+        var manager = root.MyMiniDogManager;
         manager.enabled = false;
         manager.MyMainScene = root;
-        manager.MiniDogBoundPos = new Vector3(900, 400, 0);
+        manager.MiniDogBoundPos = manager.MiniDogBound.transform.position;
+        foreach (var f in typeof(MiniDogManager).GetFields().Where(f => f.Name.EndsWith("Cache")))
+            f.SetValue(manager, ((GameObject)typeof(MiniDogManager).GetField(f.Name[..^"Cache".Length]).GetValue(manager)).GetComponent(f.FieldType));
 
         var library = PetLibrary();
-        var pets = new[] { 0, 4, 9 }.Select(i => Pet(Obj("MiniDog" + i.ToString("D2")), i, library).gameObject).ToList();
-
         var scene = Add<MiniDogScene>(Obj("MiniDogScene"));
-        scene.MyMiniDogObjectList = pets;
-        var starter = Add<MiniDogStarter>(scene.gameObject);
-        starter.Manager = manager;
-        starter.Pets = pets;
+        scene.MyMiniDogObjectList = new[] { 0, 4, 9 }.Select(i => Pet(Obj("MiniDog" + i.ToString("D2")), i, library).gameObject).ToList();
+        scene.MyMiniDogManager = manager;
 
         var bg = Obj("MiniDogBG", null, 640, 360);
         Add<BoxCollider2D>(bg).size = new Vector2(1280, 720);

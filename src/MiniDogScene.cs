@@ -10,6 +10,7 @@ public class MiniDogScene : MonoBehaviour
     public static int DefaultLang = 1;
 
     public List<GameObject> MyMiniDogObjectList;
+    public MiniDogManager MyMiniDogManager;
     private List<MiniDog> MyMiniDogList;
 
     void Start()
@@ -44,7 +45,9 @@ public class MiniDogScene : MonoBehaviour
 		MyMiniDogList = new List<MiniDog>();
 		for (int Iter = 0; Iter < MyMiniDogObjectList.Count; Iter++)
 		{
-			MyMiniDogList.Add(MyMiniDogObjectList[Iter].GetComponent<MiniDog>());
+			MiniDog Pet = MyMiniDogObjectList[Iter].GetComponent<MiniDog>();
+			Pet.Init(MyMiniDogManager, null, MiniDogManager.GetMiniDogData(Pet.DogID, MyMiniDogManager.MyMainScene.MyGameData));
+			MyMiniDogList.Add(Pet);
 		}
     }
 

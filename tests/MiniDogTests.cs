@@ -1,4 +1,4 @@
-// The pets' room through the host: PushEat feeds every listed pet, the background drags the camera, the start readies ads and billing.
+// The pets' room through the host: the scene starts its pets, a touch wakes or pets one, PushEat feeds every listed pet, the background drags the camera, the start readies ads and billing.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -31,6 +31,22 @@ public class MiniDogTests
         p.Do("wait 1");
         foreach (var pet in Pets)
             Assert.Equal("s_" + pet.Substring(7) + "_idle", Clip(pet));
+    }
+
+    [Fact]
+    public void TouchingASleepingPet_WakesItAndPaysItsGemOnce_ThenATouchPlaysItsHeart()
+    {
+        using var p = new Play("MiniDog");
+        p.Do("wait 0.5");
+        Assert.Equal("s_04_sleep", Clip("MiniDog04"));
+        p.Do("press MiniDog04", "release MiniDog04", "wait 1.5");
+        Assert.Equal("s_04_idle", Clip("MiniDog04"));
+        Assert.Equal("s_00_sleep", Clip("MiniDog00"));
+        Assert.Equal("1", Play.Find("GemText").GetComponent<UILabel>().text);
+        Assert.Equal(Play.Find("MainScene").GetComponent<MainScene>().GetLocaleText(504), Play.Find("InfoWindowNameText").GetComponent<UILabel>().text);
+        p.Do("press MiniDog04", "release MiniDog04");
+        Assert.Equal("s_04_heart", Clip("MiniDog04"));
+        Assert.Equal("FreeGem = 1", p.Do("prefs FreeGem"));
     }
 
     [Fact]
