@@ -130,59 +130,92 @@ public class Commands
     static string Click(string[] a)
     {
         if (a.Length < 3) return "click OBJ METHOD [ARG...]";
-        var args = a.Skip(3).ToArray();
+        var words = a.Skip(3).ToArray();
         var go = Find(a[1]);
         object target = null;
         MethodInfo m = null;
+        object[] values = null;
         const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
         if (go != null)
             foreach (var c in go.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.gameObject == go))
-                if ((m = Pick(c.GetType().GetMethods(all), a[2], args.Length)) != null) { target = m.IsStatic ? null : c; break; }
+            {
+                (m, values) = Pick(c.GetType().GetMethods(all), a[2], words);
+                if (m != null) { target = m.IsStatic ? null : c; break; }
+            }
         if (m == null)
         {
             var type = typeof(GPManager).Assembly.GetType(a[1]);
-            if (type == null) return "no object " + a[1];
-            m = Pick(type.GetMethods(all), a[2], args.Length);
-            if (m == null) return "no method " + a[2];
+            if (type == null && go == null) return "no object " + a[1];
+            if (type != null) (m, values) = Pick(type.GetMethods(all), a[2], words);
+            if (m == null) return "no method " + a[2] + (words.Length > 0 ? " that takes " + string.Join(" ", words) : "");
             if (!m.IsStatic) target = type.GetProperty("Instance")?.GetValue(null) ?? UnityEngine.Object.FindObjectOfType(type);
         }
-        var ps = m.GetParameters();
-        var values = ps.Select((p, i) => typeof(Delegate).IsAssignableFrom(p.ParameterType) ? Callback(p.ParameterType, a[2])
-            : i < args.Length ? Convert(args[i], p.ParameterType)
-            : p.HasDefaultValue ? p.DefaultValue : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
         object ret;
         try { ret = m.Invoke(target, values); }
         catch (TargetInvocationException e) { return "Exception: " + e.InnerException.Message; }
         return m.ReturnType == typeof(void) ? "" : a[2] + " returned " + (ret ?? "null");
     }
 
-    /// <summary>A callback argument: logs "METHOD callback: ARGS" when it is called.</summary>
+    static readonly Dictionary<(Type, string), Delegate> Callbacks = new Dictionary<(Type, string), Delegate>();
+
+    /// <summary>
+    /// A callback argument: logs "METHOD callback: ARGS" when it is called. Each click of METHOD passes
+    /// the same one, as a button passes the same handler, so the game's -= before += keeps it once.
+    /// </summary>
     static Delegate Callback(Type t, string method)
     {
+        if (Callbacks.TryGetValue((t, method), out var known)) return known;
         var ps = t.GetMethod("Invoke").GetParameters().Select(p => System.Linq.Expressions.Expression.Parameter(p.ParameterType)).ToArray();
         var args = System.Linq.Expressions.Expression.NewArrayInit(typeof(object), ps.Select(p => System.Linq.Expressions.Expression.Convert(p, typeof(object))));
         var log = typeof(Commands).GetMethod(nameof(Called), BindingFlags.NonPublic | BindingFlags.Static);
-        return System.Linq.Expressions.Expression.Lambda(t, System.Linq.Expressions.Expression.Call(log, System.Linq.Expressions.Expression.Constant(method), args), ps).Compile();
+        return Callbacks[(t, method)] = System.Linq.Expressions.Expression.Lambda(t, System.Linq.Expressions.Expression.Call(log, System.Linq.Expressions.Expression.Constant(method), args), ps).Compile();
     }
 
     static void Called(string method, object[] args) =>
         Debug.Log(method + " callback: " + string.Join(", ", args.Select(a => a is AN_GrantPermissionsResult r
             ? string.Join(" ", r.Granted.Select(g => g.Key + "=" + g.Value)) : a?.ToString() ?? "null")));
 
-    static MethodInfo Pick(IEnumerable<MethodInfo> ms, string name, int argc) =>
-        ms.Where(m => m.Name == name && m.GetParameters().Length >= argc)
-          .OrderBy(m => m.GetParameters().Count(p => !p.HasDefaultValue) > argc ? 1 : 0)
-          .ThenBy(m => Math.Abs(m.GetParameters().Length - argc))
-          .ThenBy(m => m.GetParameters().Take(argc).Any(p => p.ParameterType == typeof(string)) ? 1 : 0)
+    static bool IsCallback(ParameterInfo p) => typeof(Delegate).IsAssignableFrom(p.ParameterType);
+
+    /// <summary>
+    /// The overload of name whose parameters, callbacks aside, take the words in order, with its
+    /// arguments; the fewest missing words first, then typed parameters before strings. (null, null) if none fits.
+    /// </summary>
+    static (MethodInfo, object[]) Pick(IEnumerable<MethodInfo> ms, string name, string[] words) =>
+        ms.Where(m => m.Name == name).Select(m => (m, values: Arguments(m, name, words))).Where(c => c.values != null)
+          .OrderBy(c => c.m.GetParameters().Count(p => !IsCallback(p) && !p.HasDefaultValue) > words.Length ? 1 : 0)
+          .ThenBy(c => Math.Abs(c.m.GetParameters().Count(p => !IsCallback(p)) - words.Length))
+          .ThenBy(c => c.m.GetParameters().Where(p => !IsCallback(p)).Take(words.Length).Any(p => p.ParameterType == typeof(string)) ? 1 : 0)
           .FirstOrDefault();
 
+    /// <summary>The words, in order, to the parameters that are not callbacks; defaults for the rest. Null if a word doesn't fit or is left over.</summary>
+    static object[] Arguments(MethodInfo m, string method, string[] words)
+    {
+        var ps = m.GetParameters();
+        var values = new object[ps.Length];
+        int w = 0;
+        for (int i = 0; i < ps.Length; i++)
+        {
+            var t = ps[i].ParameterType;
+            if (IsCallback(ps[i])) values[i] = Callback(t, method);
+            else if (w < words.Length) { if ((values[i] = Convert(words[w++], t)) == null) return null; }
+            else values[i] = ps[i].HasDefaultValue ? ps[i].DefaultValue : t.IsValueType ? Activator.CreateInstance(t) : null;
+        }
+        return w == words.Length ? values : null;
+    }
+
+    /// <summary>The word as a value of type t, or null if it doesn't fit.</summary>
     static object Convert(string s, Type t)
     {
         if (t == typeof(string)) return s;
-        if (t.IsEnum) return Enum.Parse(t, s, true);
-        if (t == typeof(bool)) return s == "true" || s == "1";
+        if (t.IsEnum) return Enum.TryParse(t, s, true, out var e) ? e : null;
+        if (t == typeof(bool)) return s == "true" || s == "1" ? true : s == "false" || s == "0" ? false : null;
         if (t == typeof(int) || t == typeof(long) || t == typeof(float) || t == typeof(double) || t == typeof(short))
-            return System.Convert.ChangeType(double.Parse(s, CultureInfo.InvariantCulture), t, CultureInfo.InvariantCulture);
+        {
+            if (!double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double d)) return null;
+            try { return System.Convert.ChangeType(d, t, CultureInfo.InvariantCulture); }
+            catch (OverflowException) { return null; }
+        }
         if (typeof(UnityEngine.Object).IsAssignableFrom(t)) { var g = Find(s); return t == typeof(GameObject) ? g : g?.GetComponent(t); }
         return null;
     }

@@ -27,7 +27,9 @@ public class ServicesTests
     {
         int log = Debug.History.Count;
         using var p = new Play(null);
+        Assert.Equal("CheckFreeDate returned True", p.Do("click GPManager CheckFreeDate FreeGem_Lucky_1"));
         Assert.Equal("GiveFreeGem returned 1", p.Do("click GPManager GiveFreeGem FreeGem_Lucky_1 1"));
+        Assert.Equal("CheckFreeDate returned False", p.Do("click GPManager CheckFreeDate FreeGem_Lucky_1"));
         Assert.Equal("GiveFreeGem returned -1", p.Do("click GPManager GiveFreeGem FreeGem_Lucky_1 1"));
         Assert.Equal("GiveFreeGem returned 2", p.Do("click GPManager GiveFreeGem FreeGem_Lack_1 2"));
         Assert.Equal("FreeGem = 3", p.Do("prefs FreeGem"));
@@ -120,15 +122,22 @@ public class ServicesTests
         Assert.Equal(signedIn ? new[] { (GPManager.achievement_bomb, 100.0) } : new (string, double)[0], pg.ReportedProgress);
     }
 
-    /// <summary>granted/rationale: R read, W write; answer: the dialog's answer, if one must open; expect: the permissions asked, or null for a null result.</summary>
+    static void ClearPermissions()
+    {
+        PermissionsManager.GrantedPermissions.Clear();
+        PermissionsManager.ShowRationaleFor.Clear();
+        AndroidNativeUtility.SDKLevel = 23;
+    }
+
+    /// <summary>granted/rationale: R read, W write; answers: the open dialogs' answers in turn (GPManager's explaining one, the phone's request); expect: the permissions granted, or null for a null result.</summary>
     [Theory]
-    [InlineData(23, "RW", "", null, null)]
-    [InlineData(22, "", "", null, null)]
-    [InlineData(23, "", "", null, "RW")]
-    [InlineData(23, "W", "", null, "R")]
-    [InlineData(23, "R", "W", "yes", "W")]
+    [InlineData(23, "RW", "", "", null)]
+    [InlineData(22, "", "", "", null)]
+    [InlineData(23, "", "", "yes", "RW")]
+    [InlineData(23, "W", "", "yes", "R")]
+    [InlineData(23, "R", "W", "yes yes", "W")]
     [InlineData(23, "", "R", "no", null)]
-    public void PermissionRequestAsksOnlyForWhatIsMissing(int sdk, string granted, string rationale, string answer, string expect)
+    public void PermissionRequestAsksOnlyForWhatIsMissing(int sdk, string granted, string rationale, string answers, string expect)
     {
         static IEnumerable<AN_Permission> Set(string s) =>
             s.Select(c => c == 'R' ? AN_Permission.READ_EXTERNAL_STORAGE : AN_Permission.WRITE_EXTERNAL_STORAGE);
@@ -141,13 +150,13 @@ public class ServicesTests
             PermissionsManager.GrantedPermissions.UnionWith(Set(granted));
             PermissionsManager.ShowRationaleFor.UnionWith(Set(rationale));
             GPManager.RequestReadWritePermission(onResult, "Photos");
-            Assert.Equal(answer != null, AndroidDialog.Current != null);
-            if (answer != null)
+            Assert.Equal(rationale != "", AndroidDialog.Current?.Message.Contains("Photos [") == true);
+            foreach (var answer in answers.Split(' ', StringSplitOptions.RemoveEmptyEntries))
             {
                 Assert.Empty(results);
-                Assert.Contains("Photos [", AndroidDialog.Current.Message);
-                p.Do("dialog " + answer);
+                Assert.Equal("", p.Do("dialog " + answer));
             }
+            Assert.Null(AndroidDialog.Current);
             var result = Assert.Single(results);
             Assert.Equal(expect == null, result == null);
             if (expect != null)
@@ -157,10 +166,24 @@ public class ServicesTests
         {
             PermissionsManager.ActionPermissionsRequestCompleted -= onResult;
             GPManager.ActionPermissionsRequestCompleted -= onResult;
-            PermissionsManager.GrantedPermissions.Clear();
-            PermissionsManager.ShowRationaleFor.Clear();
-            AndroidNativeUtility.SDKLevel = 23;
+            ClearPermissions();
         }
+    }
+
+    [Fact]
+    public void RefusedPermissionIsExplainedBeforeItIsAskedAgain()
+    {
+        int log = Debug.History.Count;
+        try
+        {
+            using var p = new Play(null);
+            p.Do("click GPManager RequestReadWritePermission Photos", "dialog no", "click GPManager RequestReadWritePermission Photos");
+            Assert.StartsWith("Photos [", AndroidDialog.Current.Message);
+            p.Do("dialog yes", "dialog yes", "click GPManager RequestReadWritePermission Photos");
+            Assert.Equal(new[] { "READ_EXTERNAL_STORAGE=False WRITE_EXTERNAL_STORAGE=False", "READ_EXTERNAL_STORAGE=True WRITE_EXTERNAL_STORAGE=True", "null" },
+                Debug.History.Skip(log).Where(l => l.StartsWith("RequestReadWritePermission callback: ")).Select(l => l.Substring(37)));
+        }
+        finally { ClearPermissions(); }
     }
 
     [Theory]

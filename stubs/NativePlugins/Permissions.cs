@@ -19,9 +19,9 @@ public class AN_GrantPermissionsResult
 
 public class PermissionsManager
 {
-    /// <summary>Permissions the user has granted; settable by the host and tests.</summary>
+    /// <summary>Permissions the player has granted; settable by the host and tests.</summary>
     public static readonly HashSet<AN_Permission> GrantedPermissions = new HashSet<AN_Permission>();
-    /// <summary>Permissions for which the OS says to explain before asking; settable by the host and tests.</summary>
+    /// <summary>Permissions the player has refused, for which the OS says to explain before asking again; settable by the host and tests.</summary>
     public static readonly HashSet<AN_Permission> ShowRationaleFor = new HashSet<AN_Permission>();
 
     public static event Action<AN_GrantPermissionsResult> ActionPermissionsRequestCompleted = delegate { };
@@ -30,16 +30,24 @@ public class PermissionsManager
 
     public static bool ShouldShowRequestPermission(AN_Permission permission) => ShowRationaleFor.Contains(permission);
 
-    /// <summary>The user grants what is asked; the result event reports each asked permission.</summary>
+    /// <summary>
+    /// The OS asks the player in a system dialog: yes grants what is asked, no refuses it and makes the
+    /// OS ask for an explanation next time. The result event then reports each asked permission.
+    /// </summary>
     public void RequestPermissions(params AN_Permission[] permissions)
     {
-        var granted = new Dictionary<AN_Permission, bool>();
-        foreach (var p in permissions)
+        var dialog = AndroidDialog.Create("Permission", "Allow " + string.Join(", ", permissions) + "?", "Allow", "Deny");
+        dialog.ActionComplete += answer =>
         {
-            GrantedPermissions.Add(p);
-            ShowRationaleFor.Remove(p);
-            granted[p] = true;
-        }
-        ActionPermissionsRequestCompleted(new AN_GrantPermissionsResult(granted));
+            bool yes = answer == AndroidDialogResult.YES;
+            var granted = new Dictionary<AN_Permission, bool>();
+            foreach (var p in permissions)
+            {
+                if (yes) { GrantedPermissions.Add(p); ShowRationaleFor.Remove(p); }
+                else ShowRationaleFor.Add(p);
+                granted[p] = yes;
+            }
+            ActionPermissionsRequestCompleted(new AN_GrantPermissionsResult(granted));
+        };
     }
 }
