@@ -30,9 +30,12 @@ public class Commands
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    /// <summary>The object the scene builder named so, active ones first.</summary>
+    /// <summary>The object the scene builder named so, active ones first; NAME#N is the Nth active one of that name, counting from 1.</summary>
     public static GameObject Find(string name)
     {
+        int hash = name.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int n))
+            return n < 1 ? null : Engine.All().Where(g => g.name == name.Substring(0, hash) && g.activeInHierarchy).ElementAtOrDefault(n - 1);
         var all = Engine.All().Where(g => g.name == name).ToList();
         return all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
     }

@@ -1,4 +1,4 @@
-// The main room through the host: the pet draw and its reward sequence, a new pet's day, the info window, feeding, attaching, renaming, the tutorials and the value labels.
+// The main room through the host: the pet draw and its reward sequence, a new pet's day, the info window, pets reached by number, feeding, attaching, renaming, the tutorials and the value labels.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -187,6 +187,29 @@ public class MainTests
         Assert.Equal("4", Text("InfoWindowGiveFoodAmountText"));
         Assert.Equal("Attach", Text("InfoWindowFusionText"));
         Assert.True(Active("SelectCircle"));
+    }
+
+    [Fact]
+    public void TwoPets_AreReachedByNumber_ToSelectWakeAndDrag()
+    {
+        using var p = new Play("Main", () => { TutorialsDone(); Own(0, 1, 30); Own(4, 1, 30, sleepy: true); SecurityPlayerPrefs.SetString("DogName_0", "Bo"); SecurityPlayerPrefs.SetString("DogName_4", "Mo"); });
+        p.Do("wait 0.5");
+        var first = Play.Find(Pet0 + "#1").GetComponent<MiniDog>();
+        var second = Play.Find(Pet0 + "#2").GetComponent<MiniDog>();
+        Assert.Equal(new[] { 0, 4 }, new[] { first.DogID, second.DogID }.OrderBy(i => i));
+        Assert.Null(Play.Find(Pet0 + "#3"));
+        var sleeper = first.DogID == 4 ? "#1" : "#2";
+        var awake = first.DogID == 4 ? "#2" : "#1";
+        p.Do("press " + Pet0 + sleeper, "release " + Pet0 + sleeper, "wait 2");
+        Assert.Equal("Mo", Text("InfoWindowNameText"));
+        Assert.Equal("1", Text("GemText"));
+        p.Do("press " + Pet0 + awake, "release " + Pet0 + awake);
+        Assert.Equal("Bo", Text("InfoWindowNameText"));
+        p.Do("press " + Pet0 + awake, "drag " + Pet0 + awake + " 600 300 0.5");
+        Assert.Equal("s_00_move", Clip(Pet(0)));
+        Assert.NotEqual("s_04_move", Clip(Pet(4)));
+        p.Do("release " + Pet0 + awake);
+        Assert.Equal(new Vector3(600, 300, 0), Pet(0).transform.position);
     }
 
     [Fact]
