@@ -212,10 +212,11 @@ public class Commands
     {
         if (t == typeof(string)) return s;
         if (t.IsEnum) return Enum.TryParse(t, s, true, out var e) ? e : null;
-        if (t == typeof(bool)) return s == "true" || s == "1" ? true : s == "false" || s == "0" ? false : null;
-        if (t == typeof(int) || t == typeof(long) || t == typeof(float) || t == typeof(double) || t == typeof(short))
+        if (t == typeof(bool)) return bool.TryParse(s, out bool b) ? b : s == "1" ? true : s == "0" ? false : null;
+        bool whole = t == typeof(int) || t == typeof(long) || t == typeof(short);
+        if (whole || t == typeof(float) || t == typeof(double))
         {
-            if (!double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double d)) return null;
+            if (!double.TryParse(s, whole ? NumberStyles.Integer : NumberStyles.Float, CultureInfo.InvariantCulture, out double d)) return null;
             try { return System.Convert.ChangeType(d, t, CultureInfo.InvariantCulture); }
             catch (OverflowException) { return null; }
         }
