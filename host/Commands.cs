@@ -185,10 +185,13 @@ public class Commands
     /// arguments; the fewest missing words first, then typed parameters before strings. (null, null) if none fits.
     /// </summary>
     static (MethodInfo, object[]) Pick(IEnumerable<MethodInfo> ms, string name, string[] words) =>
-        ms.Where(m => m.Name == name).Select(m => (m, values: Arguments(m, name, words))).Where(c => c.values != null)
-          .OrderBy(c => c.m.GetParameters().Count(p => !IsCallback(p) && !p.HasDefaultValue) > words.Length ? 1 : 0)
-          .ThenBy(c => Math.Abs(c.m.GetParameters().Count(p => !IsCallback(p)) - words.Length))
-          .ThenBy(c => c.m.GetParameters().Where(p => !IsCallback(p)).Take(words.Length).Any(p => p.ParameterType == typeof(string)) ? 1 : 0)
+        ms.Where(m => m.Name == name)
+          .Select(m => (m, values: Arguments(m, name, words), ps: m.GetParameters().Where(p => !IsCallback(p)).ToArray()))
+          .Where(c => c.values != null)
+          .OrderBy(c => c.ps.Count(p => !p.HasDefaultValue) > words.Length ? 1 : 0)
+          .ThenBy(c => c.ps.Length - words.Length)
+          .ThenBy(c => c.ps.Take(words.Length).Any(p => p.ParameterType == typeof(string)) ? 1 : 0)
+          .Select(c => (c.m, c.values))
           .FirstOrDefault();
 
     /// <summary>The words, in order, to the parameters that are not callbacks; defaults for the rest. Null if a word doesn't fit or is left over.</summary>
