@@ -205,9 +205,9 @@ public class GPManager : MonoBehaviour {
             byte[] savedData = SecurityPlayerPrefs.ExtractBinary();
             ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
             SavedGameMetadataUpdate.Builder builder = new SavedGameMetadataUpdate.Builder();
-            // Played time is set to the current time of day, not to the actual play time. This
-            // feeds the longest-playtime conflict rule above.
-            builder = builder.WithUpdatedPlayedTime(System.DateTime.Now.TimeOfDay).WithUpdatedDescription("Saved game at " + System.DateTime.Now);
+            // Played time is set to the time since year 1 (UTC), which grows with every save, so the
+            // longest-playtime conflict rule above keeps the newest copy.
+            builder = builder.WithUpdatedPlayedTime(new System.TimeSpan(System.DateTime.UtcNow.Ticks)).WithUpdatedDescription("Saved game at " + System.DateTime.Now);
             SavedGameMetadataUpdate updatedMetadata = builder.Build();
             savedGameClient.CommitUpdate(game, updatedMetadata, savedData, OnSavedGameWritten);
         }
@@ -454,7 +454,7 @@ public class GPManager : MonoBehaviour {
 
             var addresses = System.Net.Dns.GetHostEntry(NtpServer).AddressList;
             var ipEndPoint = new System.Net.IPEndPoint(addresses[0], NtpPort);
-            var socket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp);
+            using var socket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp);
             socket.Blocking = true;
             socket.Connect(ipEndPoint);
             // The receive timeout is set before Send and Receive, so an unanswered query fails

@@ -526,6 +526,8 @@ public class LogoScene : MonoBehaviour
     }
     void EndOpening()
     {
+        // The skip button goes, so a second tap cannot start a second fade and load.
+        SkipBtn.SetActive(false);
         if (Black != null)
         {
             Black.SetActive(true);

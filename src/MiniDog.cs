@@ -268,7 +268,7 @@ public class MiniDog : MonoBehaviour
 				Velocity.y *= -1.0f;
 			}
 		}
-		else if(MyTrans.position.y <= 60)
+		else if(MyTrans.position.y <= MoveBotLeft.y)
 		{
 			if(Velocity.y < 0)
 			{
@@ -487,6 +487,7 @@ public class MiniDog : MonoBehaviour
 				MyMiniDogManager.MyMainScene.PlaySfx(3, 0, 0, 2.0f, 0.5f);
 				Touch();
 				DragOrigin = MyTrans.position;
+				DragStartTime = 0.0f;
 				// Press point is kept in world space so the 40-unit threshold in OnMouseDrag uses
 				// the same space.
 				DragDeltaOrigin = Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -513,8 +514,8 @@ public class MiniDog : MonoBehaviour
 				CurrState == MiniDogState.MiniDogState_Yawn)
 				{
 					// Drag starts once the pointer is more than 40 world units from the press
-					// point, or once more than one second of hold time has built up. DragStartTime
-					// is reset only when a drag ends.
+					// point, or once more than one second of hold time has built up since the
+					// press.
 					if(DragStartTime > 1.0f || (Camera.main.ScreenToWorldPoint(Input.mousePosition) - DragDeltaOrigin).magnitude > 40)
 					{
 						Drag();

@@ -15,6 +15,7 @@ public class MiniDogBG : MonoBehaviour
 	Vector3 DefaultCamPos;
 	
 	bool bDrag;
+	bool bOrigin;
 	
 	void Start()
 	{
@@ -28,7 +29,8 @@ public class MiniDogBG : MonoBehaviour
 	
 	void OnMouseDown()
 	{		
-		if(!UICamera.isOverUI)
+		bOrigin = !UICamera.isOverUI;
+		if(bOrigin)
 		{
 			DragOrigin = MyTrans.position;
 			DragDeltaOrigin = Input.mousePosition;
@@ -37,12 +39,18 @@ public class MiniDogBG : MonoBehaviour
 	
 	void OnMouseDrag()
 	{
-		// The first drag event only arms the drag; the camera moves from the next one.
+		// The first drag event off the UI arms the drag; the camera moves from the next one. A
+		// press that began over the UI takes its origin here.
 		if(!bDrag)
 		{
 			if(!UICamera.isOverUI)
 			{
 				bDrag = true;
+				if(!bOrigin)
+				{
+					DragOrigin = MyTrans.position;
+					DragDeltaOrigin = Input.mousePosition;
+				}
 			}
 		}
 		else

@@ -180,7 +180,7 @@ public class MiniDogManager : MonoBehaviour {
         InfoWindowMainDogAbilityDescText3Cache = InfoWindowMainDogAbilityDescText3.GetComponent<UILabel>();
         InfoWindowMainDogAbilityDescText4Cache = InfoWindowMainDogAbilityDescText4.GetComponent<UILabel>();
 
-        // Null entries are skipped, so this list can be shorter than BoxStarPhysicsList.
+        // A null entry keeps its place with a zero, so each star's index matches its position.
         // PlayAppearDogFull checks the count before indexing it.
         BoxStarPhysicsDefaultPosList = new List<Vector3>();
         for(int i = 0; i < BoxStarPhysicsList.Count; i ++)
@@ -188,6 +188,10 @@ public class MiniDogManager : MonoBehaviour {
             if (BoxStarPhysicsList[i] != null)
             {
                 BoxStarPhysicsDefaultPosList.Add(BoxStarPhysicsList[i].transform.position);
+            }
+            else
+            {
+                BoxStarPhysicsDefaultPosList.Add(Vector3.zero);
             }
         }
         BoxHeartPhysicsDefaultPosList = new List<Vector3>();
@@ -1176,8 +1180,7 @@ public class MiniDogManager : MonoBehaviour {
         {
             if(BoxStarPhysicsList[i] != null)
             {
-                // The reset is guarded because the default position list can hold fewer entries
-                // than the physics list.
+                // The reset is guarded because a star added after Init has no default position.
                 if(i < BoxStarPhysicsDefaultPosList.Count)
                 {
                     BoxStarPhysicsList[i].transform.position = BoxStarPhysicsDefaultPosList[i];

@@ -100,7 +100,7 @@ public class MotionFlower : Motion
                     // The random jitter makes the flight wobble. The second step then steers 20%
                     // of the speed toward the target and keeps 80% of the current velocity, so the
                     // speed stays about the same while the bee bends toward the dog.
-                    LeafRigidBody2D.velocity = LeafRigidBody2D.velocity + Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaX, DeltaX) * Vector2.up;
+                    LeafRigidBody2D.velocity = LeafRigidBody2D.velocity + Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaY, DeltaY) * Vector2.up;
                     LeafRigidBody2D.velocity = ((TempDestPos - TempBeePos).normalized * LeafRigidBody2D.velocity.magnitude) * 0.2f + (LeafRigidBody2D.velocity * 0.8f);
                 }
             }
@@ -125,7 +125,7 @@ public class MotionFlower : Motion
                 }
                 else
                 {
-                    LeafRigidBody2D.velocity = LeafRigidBody2D.velocity + Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaX, DeltaX) * Vector2.up;
+                    LeafRigidBody2D.velocity = LeafRigidBody2D.velocity + Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaY, DeltaY) * Vector2.up;
                     LeafRigidBody2D.velocity = new Vector2(-300f, 100f) * 0.2f + (LeafRigidBody2D.velocity * 0.8f);
                 }
             }

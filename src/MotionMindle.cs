@@ -86,8 +86,8 @@ public class MotionMindle : Motion
                 else
                 {
                     // The float overload of Random.Range includes both ends, so the jitter is
-                    // anywhere from -DeltaX to DeltaX.
-                    LeafRigidBody2D.velocity += Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaX, DeltaX) * Vector2.up;
+                    // anywhere from -DeltaX to DeltaX across and -DeltaY to DeltaY up.
+                    LeafRigidBody2D.velocity += Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaY, DeltaY) * Vector2.up;
                     var Dir = (DogPos - BeePos).normalized;
                     // 20% of the current speed is pointed at the pet and added to 80% of the
                     // current velocity. The heading bends toward the pet while the speed stays
@@ -113,7 +113,7 @@ public class MotionMindle : Motion
                 }
                 else
                 {
-                    LeafRigidBody2D.velocity += Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaX, DeltaX) * Vector2.up;
+                    LeafRigidBody2D.velocity += Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaY, DeltaY) * Vector2.up;
                     var Dir = (DogPos - BeePos).normalized;
                     LeafRigidBody2D.velocity = Dir * LeafRigidBody2D.velocity.magnitude * 0.2f + LeafRigidBody2D.velocity * 0.8f;
                 }
@@ -141,7 +141,7 @@ public class MotionMindle : Motion
                     Phase = 3;
                     bPlay = false;
                 }
-                LeafRigidBody2D.velocity += Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaX, DeltaX) * Vector2.up;
+                LeafRigidBody2D.velocity += Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaY, DeltaY) * Vector2.up;
                 // Half the speed is pointed left and added to half the current velocity, so the
                 // bee keeps turning left as it leaves.
                 LeafRigidBody2D.velocity = Vector2.left * LeafRigidBody2D.velocity.magnitude * 0.5f + LeafRigidBody2D.velocity * 0.5f;

@@ -30,6 +30,7 @@ public class SSTween : MonoBehaviour
             MyTweenTrans.from       = DeltaTrans;
             MyTweenTrans.to         = OrigTrans;
             MyTweenTrans.method     = UITweener.Method.BounceIn;
+            MyTweenTrans.onFinished.Clear();
             MyTweenTrans.ResetToBeginning();
             MyTweenTrans.PlayForward();
             break;
@@ -38,15 +39,15 @@ public class SSTween : MonoBehaviour
             MyTweenScale.duration   = Duration;
             MyTweenScale.from       = new Vector3(0,0,1);
             MyTweenScale.to         = new Vector3(1,1,1);
-            // The curve keys are placed by Duration. With Duration 0.5 they sit at times 0.1,
-            // 0.35, 0.45 and 0.5, overshooting to 1.8, dipping to 0.7, then rising to 1.1 before
-            // settling at 1.
+            // The curve runs over the tween's normalized time, so with Duration 0.5 the keys fall
+            // at 0.1, 0.35, 0.45 and 0.5 seconds, overshooting to 1.8, dipping to 0.7, then rising
+            // to 1.1 before settling at 1.
             MyTweenScale.animationCurve = new AnimationCurve(
                 new Keyframe(0f, 1f),
-                new Keyframe(Duration * 0.2f, 1.8f ),
-                new Keyframe(Duration * 0.7f, 0.7f ),
-                new Keyframe(Duration * 0.9f, 1.1f ),
-                new Keyframe(Duration, 1f)
+                new Keyframe(0.2f, 1.8f ),
+                new Keyframe(0.7f, 0.7f ),
+                new Keyframe(0.9f, 1.1f ),
+                new Keyframe(1f, 1f)
             );
             MyTweenScale.ResetToBeginning();
             MyTweenScale.PlayForward();
@@ -60,8 +61,9 @@ public class SSTween : MonoBehaviour
         if( MyTweenScale == null )     MyTweenScale = gameObject.AddComponent<TweenScale>();
 
         gameObject.SetActive(true);
-        // Up snaps the panel to OrigTrans with full alpha. It does not animate, and OrigTrans must
-        // be assigned.
+        // Up stops a running Down slide and snaps the panel to OrigTrans with full alpha. It does
+        // not animate, and OrigTrans must be assigned.
+        MyTweenTrans.enabled = false;
         transform.position  = OrigTrans.position;
         transform.rotation  = OrigTrans.rotation;
         transform.localScale= OrigTrans.localScale;

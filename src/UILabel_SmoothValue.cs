@@ -38,6 +38,8 @@ public class UILabel_SmoothValue : MonoBehaviour
 		
 		CurrTime = 0.0f;
 		
+		// A count still running is replaced, not run alongside.
+		CancelInvoke("UpdateValue");
 		Invoke("UpdateValue", Interval);
 		return true;
 	}
@@ -72,6 +74,7 @@ public class UILabel_SmoothValue : MonoBehaviour
 
 	public void Stop()
 	{
+		CancelInvoke("UpdateValue");
 		CurrValue  = TargetValue;
 
 		if (Type == 0)

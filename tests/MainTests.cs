@@ -357,6 +357,42 @@ public class MainTests
     }
 
     [Fact]
+    public void AWindow_BouncesIn_AndStaysOpenWhenReopenedWhileOrAfterItCloses()
+    {
+        using var p = new Play("Main", TutorialsDone);
+        GameObject shop = Play.Find("ShopWindow");
+        p.Do("wait 0.5", "click MainScene OnClickShopWindow", "wait 0.1");
+        Assert.InRange(shop.transform.localScale.x, 1.7f, 1.9f);
+        p.Do("wait 0.5");
+        Assert.Equal(Vector3.one, shop.transform.localScale);
+
+        p.Do("click MainScene CloseWindows", "wait 0.2", "click MainScene OnClickShopWindow", "wait 0.6");
+        Assert.True(Active("ShopWindow"));
+
+        // The slide-in kind after a finished slide-out.
+        shop.GetComponent<SSTween>().PlayType = 1;
+        p.Do("click MainScene CloseWindows", "wait 0.6", "click MainScene OnClickShopWindow", "wait 0.6");
+        Assert.True(Active("ShopWindow"));
+        Assert.Equal(Play.Find("ShopWindowOrig").transform.position, shop.transform.position);
+    }
+
+    [Fact]
+    public void ValueLabel_ANewCountReplacesTheRunningOne_AndStopEndsIt()
+    {
+        using var p = new Play("Main");
+        p.Do("wait 1");
+        SecurityPlayerPrefs.SetInt("FreeGem", 300);
+        p.Do("click MainScene UpdateValueRelated", "wait 0.1");
+        SecurityPlayerPrefs.SetInt("FreeGem", 600);
+        p.Do("click MainScene UpdateValueRelated", "wait 0.15");
+        Assert.InRange(int.Parse(Text("GemText")), 400, 500);
+
+        Play.Find("GemText").GetComponent<UILabel_SmoothValue>().Stop();
+        p.Do("wait 0.1");
+        Assert.Equal("600", Text("GemText"));
+    }
+
+    [Fact]
     public void EmptySave_ShowsNoMarks()
     {
         using var p = new Play("Main");

@@ -71,7 +71,7 @@ public class MiniDogTests
     }
 
     [Fact]
-    public void DraggingOverTheUI_LeavesTheCamera()
+    public void DraggingOverTheUI_LeavesTheCamera_UntilThePointerLeavesTheUI()
     {
         using var p = new Play("MiniDog");
         p.Do("wait 0.5");
@@ -80,12 +80,18 @@ public class MiniDogTests
         try
         {
             p.Do("press MiniDogBG 400 300", "drag MiniDogBG 300 250 0.3", "release MiniDogBG");
+            Assert.Equal(start, Cam);
+
+            // A press on the UI, dragged off it: the drag arms where the pointer leaves, and the camera goes on from there.
+            p.Do("press MiniDogBG 400 300");
+            UICamera.isOverUI = false;
+            p.Do("drag MiniDogBG 350 300", "drag MiniDogBG 300 300 0.2", "release MiniDogBG");
         }
         finally
         {
             UICamera.isOverUI = false;
         }
-        Assert.Equal(start, Cam);
+        Assert.Equal(start + new Vector3(50, 0, 0), Cam);
     }
 
     [Fact]
