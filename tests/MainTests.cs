@@ -1,4 +1,4 @@
-// The main room through the host: the pet draw and its reward sequence, a new pet's day, the info window, pets reached by number, feeding, attaching, renaming, the tutorials and the value labels.
+// The main room through the host: the pet draw and its reward sequence, a new pet's day, the info window, pets reached by number, feeding, attaching, renaming, the tutorials, the windows and the value labels.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
