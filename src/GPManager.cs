@@ -388,13 +388,13 @@ public class GPManager : MonoBehaviour {
         int local = LocalTime();
         int ntp = SecurityPlayerPrefs.GetInt("FreeGem_LastNTP", 0);
 
-        System.DateTime lcaldate = ToDateInt(local);
+        System.DateTime localDate = ToDateInt(local);
         System.DateTime ntpDate = ToDateInt(ntp);
 
         // If the last saved network date is more than 4 days behind the device clock, refresh it
         // over NTP. A device clock moved forward then shows a gap that the refresh cannot close,
         // and the claim is refused.
-        if ((lcaldate - ntpDate).Days > 4)
+        if ((localDate - ntpDate).Days > 4)
         {
             Debug.Log("NTP 갱신시도");
             ntpDate = NtpTime();
@@ -402,9 +402,9 @@ public class GPManager : MonoBehaviour {
             // date then falls through to the check below.
             if (ntpDate.Year == 1900 && ntpDate.Month == 9 && ntpDate.Day == 19) Debug.Log("NTP 받지못함");
             // NTP를 업데이트 시도했으나 오류 가능성
-            if ((lcaldate - ntpDate).Days > 4 && local > 16113000) // 23057119 no update, 16113119 update, 20830722 
+            if ((localDate - ntpDate).Days > 4 && local > 16113000) // 23057119 no update, 16113119 update, 20830722 
             {
-                Debug.Log("인터넷 연결 필요 : " + lcaldate + " - " + ntpDate);
+                Debug.Log("인터넷 연결 필요 : " + localDate + " - " + ntpDate);
                 return false;
             }
         }
@@ -440,8 +440,7 @@ public class GPManager : MonoBehaviour {
         // becomes 28 or 29.
         int day = Mathf.Clamp((Value % 10000) / 100, 1, System.DateTime.DaysInMonth(year,month));
         int hour = Mathf.Clamp(Value % 100, 0, 23);
-        System.DateTime Return = new System.DateTime(year, month, day,hour, 0 , 0);
-        return Return;
+        return new System.DateTime(year, month, day,hour, 0 , 0);
     }
     public static string NtpServer = "pool.ntp.org";
     public static int NtpPort = 123;
@@ -465,15 +464,12 @@ public class GPManager : MonoBehaviour {
             socket.Receive(ntpData);
             socket.Close();
             // Bytes 40 to 47 hold the transmit timestamp in big-endian order: whole seconds since
-            // 1900-01-01, then a 32-bit binary fraction. hehe1 and hehe2 decode the same bytes
-            // again and are the values actually used.
+            // 1900-01-01, then a 32-bit binary fraction.
             ulong intPart = (ulong)ntpData[40] << 24 | (ulong)ntpData[41] << 16 | (ulong)ntpData[42] << 8 | (ulong)ntpData[43];
             ulong fractPart = (ulong)ntpData[44] << 24 | (ulong)ntpData[45] << 16 | (ulong)ntpData[46] << 8 | (ulong)ntpData[47];
-            var hehe1 = ((ulong)ntpData[0x28] << 0x18) | ((ulong)ntpData[0x29] << 0x10) | ((ulong)ntpData[0x2a] << 8) | ((ulong)ntpData[0x2b]);
-            var hehe2 = ((ulong)ntpData[0x2c] << 0x18) | ((ulong)ntpData[0x2d] << 0x10) | ((ulong)ntpData[0x2e] << 8) | ((ulong)ntpData[0x2f]);
             // Milliseconds = seconds * 1000 + fraction * 1000 / 2^32. Example: fraction 0x80000000
             // adds 500 ms.
-            ulong milliseconds = (hehe1 * 1000) + ((hehe2 * 1000) / 0x100000000L);
+            ulong milliseconds = (intPart * 1000) + ((fractPart * 1000) / 0x100000000L);
             // The result is UTC. The local side of the comparison uses DateTime.Now, so a
             // time-zone offset of a few hours moves the compared dates by up to a day.
             System.DateTime networkDateTime = (new System.DateTime(1900, 1, 1)).AddMilliseconds((long)milliseconds);

@@ -72,7 +72,7 @@ public class LogoScene : MonoBehaviour
 
         // A value of 2 skips the logo and login and goes straight into the opening behind a
         // 1-second fade from black.
-        int bFirstPlay = SecurityPlayerPrefs.GetInt("dhvmsld", (int)0f);
+        int bFirstPlay = SecurityPlayerPrefs.GetInt("dhvmsld", 0);
         if (bFirstPlay != 2)
         {
             Invoke("HideCI", 2f);
@@ -134,7 +134,7 @@ public class LogoScene : MonoBehaviour
             return;
         }
 
-        int bFirstPlay = SecurityPlayerPrefs.GetInt("dhvmsld", (int)0f);
+        int bFirstPlay = SecurityPlayerPrefs.GetInt("dhvmsld", 0);
         // Values 0 and 2 play the opening; any other value, such as the 1 written once the opening
         // starts or is skipped, goes straight to the fade-out.
         if(bFirstPlay == 0 || bFirstPlay == 2)
@@ -149,7 +149,7 @@ public class LogoScene : MonoBehaviour
         // cancelling here keeps the opening from advancing twice.
         CancelInvoke("LoginComplete");
 
-        int bFirstPlay = SecurityPlayerPrefs.GetInt("dhvmsld", (int)0f);
+        int bFirstPlay = SecurityPlayerPrefs.GetInt("dhvmsld", 0);
         if (bFirstPlay == 0 || bFirstPlay == 2)
             PlayNextOpening();
         else
@@ -163,7 +163,7 @@ public class LogoScene : MonoBehaviour
             MySoundManager = MySoundManagerObj.GetComponent<SoundManager>();
             if (MySoundManager != null)
             {
-                MySoundManager.PlayBGM((int)0, 0.4f);
+                MySoundManager.PlayBGM(0, 0.4f);
             }
         }
     }
