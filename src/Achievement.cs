@@ -83,9 +83,9 @@ public class Achievement
 	public static bool IsNewMotionAcquired()
 	{
 		int CharIdx = SecurityPlayerPrefs.GetInt("Dog",0);
-		string Word = string.Empty;
-		if (CharIdx == 0) Word = "dkfflaahtus";
-		else if (CharIdx == 1) Word = "MotionAlramLack";
+		string KeyPrefix = string.Empty;
+		if (CharIdx == 0) KeyPrefix = "dkfflaahtus";
+		else if (CharIdx == 1) KeyPrefix = "MotionAlramLack";
 		else
 		{
 			return false;
@@ -94,7 +94,7 @@ public class Achievement
 		{
 			// Only a stored value of exactly 1 counts here, while GetMotionCount counts any value
 			// above 0.
-			if (SecurityPlayerPrefs.GetInt(Word + i.ToString(), 0) == 1)
+			if (SecurityPlayerPrefs.GetInt(KeyPrefix + i.ToString(), 0) == 1)
 			{
 				return true;
 			}

@@ -62,20 +62,20 @@ public class Enemy : MonoBehaviour
 		
 		// TargetGo is the template: it supplies id, animation names, sprite order and scale, and
 		// the animation library.
-		Enemy	OldOne = TargetGo.GetComponent<Enemy>();
-		id = OldOne.id;
+		Enemy	TargetEnemy = TargetGo.GetComponent<Enemy>();
+		id = TargetEnemy.id;
 		HPMax = NewHPMax;
 		HP = HPMax;
 		// Floors: at least 5 seconds before attacking, and at least 25 gold as the reward.
 		AttackTime = Mathf.Max( NewAttackTime, 5.0f );
 		RewardGold = Mathf.Max( NewRewardGold, 25 );
 		
-		AnimIdle = OldOne.AnimIdle;
-		AnimHit = OldOne.AnimHit;
-		AnimHeal = OldOne.AnimHeal;
-		AnimAttack = OldOne.AnimAttack;
-		AnimDie = OldOne.AnimDie;
-		bDieCamShake = OldOne.bDieCamShake;
+		AnimIdle = TargetEnemy.AnimIdle;
+		AnimHit = TargetEnemy.AnimHit;
+		AnimHeal = TargetEnemy.AnimHeal;
+		AnimAttack = TargetEnemy.AnimAttack;
+		AnimDie = TargetEnemy.AnimDie;
+		bDieCamShake = TargetEnemy.bDieCamShake;
 		SpawnedTime = 0.0F;
 		bDestroyed = false;
 		bDieLanded = false;
@@ -114,10 +114,10 @@ public class Enemy : MonoBehaviour
 			
 			// The die clip plays briefly so its bounds can give the landing height. For example,
 			// size.y 200 and center.y 50 give 130 + 60 - 50 = 140.
-			AnimatorComponent.Play(OldOne.AnimDie);
-			Bounds Temp = SpriteComponent.GetBounds();
-			DeadPosY = (int)(130.0f + Temp.size.y*0.3f - Temp.center.y);
-			AnimatorComponent.Play(OldOne.AnimIdle);
+			AnimatorComponent.Play(TargetEnemy.AnimDie);
+			Bounds DieBounds = SpriteComponent.GetBounds();
+			DeadPosY = (int)(130.0f + DieBounds.size.y*0.3f - DieBounds.center.y);
+			AnimatorComponent.Play(TargetEnemy.AnimIdle);
 		}
 		
 		Color	OldColor = SpriteComponent.color;

@@ -10,7 +10,7 @@ public class MiniDogBG : MonoBehaviour
 	Vector3 DragDeltaOrigin;
 	float DragStartTime;
 	
-	Transform MyTrans;
+	Transform CamTrans;
 	
 	Vector3 DefaultCamPos;
 	
@@ -20,9 +20,9 @@ public class MiniDogBG : MonoBehaviour
 	void Start()
 	{
 		Tk2dCameraCache = Tk2dCameraObj.GetComponent<tk2dCamera>();
-		MyTrans = Tk2dCameraObj.transform;
+		CamTrans = Tk2dCameraObj.transform;
 		
-		DefaultCamPos = MyTrans.position;
+		DefaultCamPos = CamTrans.position;
 		
 		bDrag = false;
 	}
@@ -32,7 +32,7 @@ public class MiniDogBG : MonoBehaviour
 		bOrigin = !UICamera.isOverUI;
 		if(bOrigin)
 		{
-			DragOrigin = MyTrans.position;
+			DragOrigin = CamTrans.position;
 			DragDeltaOrigin = Input.mousePosition;
 		}
 	}
@@ -48,7 +48,7 @@ public class MiniDogBG : MonoBehaviour
 				bDrag = true;
 				if(!bOrigin)
 				{
-					DragOrigin = MyTrans.position;
+					DragOrigin = CamTrans.position;
 					DragDeltaOrigin = Input.mousePosition;
 				}
 			}
@@ -59,7 +59,7 @@ public class MiniDogBG : MonoBehaviour
 			Vector3 NewPos = DragOrigin + (DragDeltaOrigin - Input.mousePosition);
 			NewPos.z = DragOrigin.z;
 			
-			MyTrans.position = NewPos;
+			CamTrans.position = NewPos;
 		}
 		
 	}

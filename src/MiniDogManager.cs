@@ -284,8 +284,8 @@ public class MiniDogManager : MonoBehaviour {
 
     /// <summary>
     /// Ticks every pet, then splits equal sort orders so overlapping sprites do not flicker. This
-    /// is a single pass that only adds 1 to the later pet: orders 5, 5, 5 become 5, 6, 7, but 5, 6,
-    /// 5 becomes 5, 7, 6.
+    /// is a single pass that only adds 1 to the later pet: orders 5, 5, 5 become 5, 6, 7, but 6, 5,
+    /// 5 becomes 6, 5, 6.
     /// </summary>
     void Update()
     {
@@ -328,11 +328,11 @@ public class MiniDogManager : MonoBehaviour {
         {
             if (TutoTargetDogObj != null)
             {
-                Vector3 BoxPos = TutoTargetDogObj.transform.position;
-                BoxPos.y += 50.0f;
-                SelectArrowTP.from = BoxPos;
-                BoxPos.y += 20.0f;
-                SelectArrowTP.to = BoxPos;
+                Vector3 ArrowPos = TutoTargetDogObj.transform.position;
+                ArrowPos.y += 50.0f;
+                SelectArrowTP.from = ArrowPos;
+                ArrowPos.y += 20.0f;
+                SelectArrowTP.to = ArrowPos;
             }
         }
     }
@@ -418,10 +418,10 @@ public class MiniDogManager : MonoBehaviour {
 
     /// <summary>
     /// Scales AbilityValue1 by a ratio built from three straight segments over the level. Grades 3,
-    /// 2 and 1 use 50, 40 and 30 here as fixed numbers, not the GameData caps. TopLevel is that
-    /// number minus 10, and HalfLevel is half of TopLevel. For grade 3: Lv 10 gives about 0.39, Lv
-    /// 30 gives 0.7, Lv 45 gives 0.9 and Lv 50 gives 1.0. Extended levels keep climbing, so Lv 52
-    /// gives 1.04. Level 0, null data or any other grade returns 0.
+    /// 2 and 1 use 50, 40 and 30 here as fixed numbers, the full caps that GameData gives today.
+    /// TopLevel is that number minus 10, and HalfLevel is half of TopLevel. For grade 3: Lv 10
+    /// gives about 0.39, Lv 30 gives 0.7, Lv 45 gives 0.9 and Lv 50 gives 1.0. Level 0, null data
+    /// or any other grade returns 0.
     /// </summary>
     public static float GetMiniDogAbilityValue(int ID, GameData.MiniDogAbilityData MiniData)
     {
@@ -431,29 +431,29 @@ public class MiniDogManager : MonoBehaviour {
             float AbilityRatio = 0.0f;
 
             int Grade = MiniData.Grade;
-            int MyDataBasicMaxLevel = 0;
+            int MyDataFullMaxLevel = 0;
 
             if (Grade == 3)
             {
-                MyDataBasicMaxLevel = 50;
+                MyDataFullMaxLevel = 50;
             }
             else if (Grade == 2)
             {
-                MyDataBasicMaxLevel = 40;
+                MyDataFullMaxLevel = 40;
             }
             else if (Grade == 1)
             {
-                MyDataBasicMaxLevel = 30;
+                MyDataFullMaxLevel = 30;
             }
 
-            if (MyDataBasicMaxLevel > 10)
+            if (MyDataFullMaxLevel > 10)
             {
-                int TopLevel = MyDataBasicMaxLevel - 10;
+                int TopLevel = MyDataFullMaxLevel - 10;
                 int HalfLevel = TopLevel / 2;
 
                 if (Lv >= TopLevel)
                 {
-                    AbilityRatio = 0.8f + (0.2f - ((MyDataBasicMaxLevel - Lv) / 50.0f));
+                    AbilityRatio = 0.8f + (0.2f - ((MyDataFullMaxLevel - Lv) / 50.0f));
                 }
                 else if (Lv >= HalfLevel)
                 {
@@ -1004,22 +1004,22 @@ public class MiniDogManager : MonoBehaviour {
         {
             if (BoxHeartList[i] != null)
             {
-                Tk2dTweenPosition BoxBasketTP = BoxHeartList[i].GetComponent<Tk2dTweenPosition>();
-                if(BoxBasketTP != null)
+                Tk2dTweenPosition BoxHeartTP = BoxHeartList[i].GetComponent<Tk2dTweenPosition>();
+                if(BoxHeartTP != null)
                 {
-                    BoxBasketTP.from = BoxHeartList[i].transform.position;
+                    BoxHeartTP.from = BoxHeartList[i].transform.position;
                     // Subtracting a negative y moves each heart 50 units up.
-                    BoxBasketTP.to = BoxBasketTP.from - new Vector3(0, -50.0f, 0.0f);
+                    BoxHeartTP.to = BoxHeartTP.from - new Vector3(0, -50.0f, 0.0f);
 
-                    BoxBasketTP.ResetToBeginning();
-                    BoxBasketTP.PlayForward();
+                    BoxHeartTP.ResetToBeginning();
+                    BoxHeartTP.PlayForward();
                 }
 
-                Tk2dTweenScale BoxBasketTS = BoxHeartList[i].GetComponent<Tk2dTweenScale>();
-                if (BoxBasketTS != null)
+                Tk2dTweenScale BoxHeartTS = BoxHeartList[i].GetComponent<Tk2dTweenScale>();
+                if (BoxHeartTS != null)
                 {
-                    BoxBasketTS.ResetToBeginning();
-                    BoxBasketTS.PlayForward();
+                    BoxHeartTS.ResetToBeginning();
+                    BoxHeartTS.PlayForward();
                 }
             }
         }
@@ -1118,8 +1118,8 @@ public class MiniDogManager : MonoBehaviour {
     /// </summary>
     void PlayMiniDogGetEvent_3()
     {
-        int Id = SecurityPlayerPrefs.GetInt("MiniDogGetEvt", -1);
-        BoxDogID = Id % 1000;
+        int EventCode = SecurityPlayerPrefs.GetInt("MiniDogGetEvt", -1);
+        BoxDogID = EventCode % 1000;
 
         BoxShineBG.SetActive(true);
 
@@ -1231,16 +1231,16 @@ public class MiniDogManager : MonoBehaviour {
     void PlayMiniDogGetEvent_4()
     {
         Debug.Log("4");
-        int Id = SecurityPlayerPrefs.GetInt("MiniDogGetEvt", -1);
-        if (Id >= 2000)
+        int EventCode = SecurityPlayerPrefs.GetInt("MiniDogGetEvt", -1);
+        if (EventCode >= 2000)
         {
             PlayMiniDogGetEvent_4_3();
         }
-        else if (Id >= 1000)
+        else if (EventCode >= 1000)
         {
             PlayMiniDogGetEvent_4_2();
         }
-        else if (Id >= 0)
+        else if (EventCode >= 0)
         {
             PlayMiniDogGetEvent_4_1();
         }
@@ -1465,8 +1465,8 @@ public class MiniDogManager : MonoBehaviour {
         PopupWindow.GetComponent<TweenPosition>().PlayForward();
         PopupWindow.GetComponent<TweenPosition>().onFinished.Clear();
 
-        int Id = SecurityPlayerPrefs.GetInt("MiniDogGetEvt", -1);
-        if (Id < 2000)
+        int EventCode = SecurityPlayerPrefs.GetInt("MiniDogGetEvt", -1);
+        if (EventCode < 2000)
         {
             PopupWindowIcon.GetComponent<UISprite>().spriteName = "MiniDogIcon_" + BoxDogID.ToString("D2");
             PopupWindowTitleText.GetComponent<UILabel>().text = MyMainScene.GetLocaleText(321);

@@ -12,7 +12,7 @@ public class MotionFlower : Motion
     public Vector3 InitPos;
     public Vector3 InitVelocity;
 
-    private Rigidbody2D LeafRigidBody2D;
+    private Rigidbody2D BeeRigidBody2D;
 
     public override void Init(int DogIdx, bool bChangedDog = false, bool bTest = false)
     {
@@ -57,10 +57,10 @@ public class MotionFlower : Motion
                 Phase = 0;
                 DogData.PlayingMotionIdx = MotionIdx;
                 Bee.transform.position = InitPos;
-                LeafRigidBody2D = Bee.GetComponent<Rigidbody2D>();
+                BeeRigidBody2D = Bee.GetComponent<Rigidbody2D>();
                 Bee.SetActive(true);
-                LeafRigidBody2D.velocity = InitVelocity;
-                LeafRigidBody2D.gravityScale = 0f;
+                BeeRigidBody2D.velocity = InitVelocity;
+                BeeRigidBody2D.gravityScale = 0f;
 				DogData.MyFieldScene.PlaySfx(20, 0f, 0f, 1f, 1f);
             }
         }
@@ -81,7 +81,7 @@ public class MotionFlower : Motion
                 {
                     if (DogData.MyDogIdx == 0)
                     {
-                        LeafRigidBody2D.velocity = Vector2.zero;
+                        BeeRigidBody2D.velocity = Vector2.zero;
                         Bee.SetActive(false);
                         Phase = 1;
                     }
@@ -90,8 +90,8 @@ public class MotionFlower : Motion
                         DogData.PlayMotion(MotionIdx, 2);
 						DogData.MyFieldScene.PlaySfx(20, 0f, 0f, 2f, 1f);
                         DogData.MyFieldScene.PlaySfx(0, 0f, 0f, 1.5f, 1f);
-                        LeafRigidBody2D.velocity = new Vector2(700f, 500f);
-                        LeafRigidBody2D.gravityScale = 3f;
+                        BeeRigidBody2D.velocity = new Vector2(700f, 500f);
+                        BeeRigidBody2D.gravityScale = 3f;
                         Phase = 3;
                     }
                 }
@@ -100,8 +100,8 @@ public class MotionFlower : Motion
                     // The random jitter makes the flight wobble. The second step then steers 20%
                     // of the speed toward the target and keeps 80% of the current velocity, so the
                     // speed stays about the same while the bee bends toward the dog.
-                    LeafRigidBody2D.velocity = LeafRigidBody2D.velocity + Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaY, DeltaY) * Vector2.up;
-                    LeafRigidBody2D.velocity = ((TempDestPos - TempBeePos).normalized * LeafRigidBody2D.velocity.magnitude) * 0.2f + (LeafRigidBody2D.velocity * 0.8f);
+                    BeeRigidBody2D.velocity = BeeRigidBody2D.velocity + Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaY, DeltaY) * Vector2.up;
+                    BeeRigidBody2D.velocity = ((TempDestPos - TempBeePos).normalized * BeeRigidBody2D.velocity.magnitude) * 0.2f + (BeeRigidBody2D.velocity * 0.8f);
                 }
             }
             else if (Phase == 1)    // 0.5초동안 기다림
@@ -125,8 +125,8 @@ public class MotionFlower : Motion
                 }
                 else
                 {
-                    LeafRigidBody2D.velocity = LeafRigidBody2D.velocity + Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaY, DeltaY) * Vector2.up;
-                    LeafRigidBody2D.velocity = new Vector2(-300f, 100f) * 0.2f + (LeafRigidBody2D.velocity * 0.8f);
+                    BeeRigidBody2D.velocity = BeeRigidBody2D.velocity + Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaY, DeltaY) * Vector2.up;
+                    BeeRigidBody2D.velocity = new Vector2(-300f, 100f) * 0.2f + (BeeRigidBody2D.velocity * 0.8f);
                 }
             }
         }

@@ -11,7 +11,7 @@ public class MotionMindle : Motion
     public float DeltaX;
     public UnityEngine.Vector3 InitPos;
     public UnityEngine.Vector3 InitVelocity;
-    Rigidbody2D LeafRigidBody2D;
+    Rigidbody2D BeeRigidBody2D;
     // Use this for initialization
     public override void Init(int DogIdx, bool bChangedDog = false, bool bTest = false)
     {
@@ -49,9 +49,9 @@ public class MotionMindle : Motion
             Phase = 0;
             DogData.PlayingMotionIdx = MotionIdx;
             Bee.transform.position = InitPos;
-            LeafRigidBody2D = Bee.GetComponent<Rigidbody2D>();
+            BeeRigidBody2D = Bee.GetComponent<Rigidbody2D>();
             Bee.SetActive(true);
-            LeafRigidBody2D.velocity = InitVelocity;
+            BeeRigidBody2D.velocity = InitVelocity;
             bPlay = true;
             DogData.MyFieldScene.PlaySfx(21);
         }
@@ -87,12 +87,12 @@ public class MotionMindle : Motion
                 {
                     // The float overload of Random.Range includes both ends, so the jitter is
                     // anywhere from -DeltaX to DeltaX across and -DeltaY to DeltaY up.
-                    LeafRigidBody2D.velocity += Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaY, DeltaY) * Vector2.up;
+                    BeeRigidBody2D.velocity += Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaY, DeltaY) * Vector2.up;
                     var Dir = (DogPos - BeePos).normalized;
                     // 20% of the current speed is pointed at the pet and added to 80% of the
                     // current velocity. The heading bends toward the pet while the speed stays
                     // about the same.
-                    LeafRigidBody2D.velocity = Dir * LeafRigidBody2D.velocity.magnitude * 0.2f + LeafRigidBody2D.velocity * 0.8f;
+                    BeeRigidBody2D.velocity = Dir * BeeRigidBody2D.velocity.magnitude * 0.2f + BeeRigidBody2D.velocity * 0.8f;
                 }
             }
             else if (Phase == 1)
@@ -109,13 +109,13 @@ public class MotionMindle : Motion
                     DogData.MyFieldScene.PlaySfx(7);
                     // Phase 2 steering runs only after the motion releases PlayingMotionIdx. Until
                     // then the bee keeps this leftward velocity.
-                    LeafRigidBody2D.velocity = new Vector3(-100, 0, 0.0f);
+                    BeeRigidBody2D.velocity = new Vector3(-100, 0, 0.0f);
                 }
                 else
                 {
-                    LeafRigidBody2D.velocity += Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaY, DeltaY) * Vector2.up;
+                    BeeRigidBody2D.velocity += Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaY, DeltaY) * Vector2.up;
                     var Dir = (DogPos - BeePos).normalized;
-                    LeafRigidBody2D.velocity = Dir * LeafRigidBody2D.velocity.magnitude * 0.2f + LeafRigidBody2D.velocity * 0.8f;
+                    BeeRigidBody2D.velocity = Dir * BeeRigidBody2D.velocity.magnitude * 0.2f + BeeRigidBody2D.velocity * 0.8f;
                 }
             }
             else if (Phase == 10)
@@ -141,10 +141,10 @@ public class MotionMindle : Motion
                     Phase = 3;
                     bPlay = false;
                 }
-                LeafRigidBody2D.velocity += Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaY, DeltaY) * Vector2.up;
+                BeeRigidBody2D.velocity += Random.Range(-DeltaX, DeltaX) * Vector2.right + Random.Range(-DeltaY, DeltaY) * Vector2.up;
                 // Half the speed is pointed left and added to half the current velocity, so the
                 // bee keeps turning left as it leaves.
-                LeafRigidBody2D.velocity = Vector2.left * LeafRigidBody2D.velocity.magnitude * 0.5f + LeafRigidBody2D.velocity * 0.5f;
+                BeeRigidBody2D.velocity = Vector2.left * BeeRigidBody2D.velocity.magnitude * 0.5f + BeeRigidBody2D.velocity * 0.5f;
             }
         }
     }

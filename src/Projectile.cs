@@ -121,10 +121,10 @@ public class Projectile : MonoBehaviour
 
         float projX = MyTrans.position.x;
         float dogX  = MyGame.DogPos.x;
-        float v = MiniDogManager.GetTotalMiniDogAbility( 3, MyGame.MyGameData ) * 0.001f;
+        float perfectBonus = MiniDogManager.GetTotalMiniDogAbility( 3, MyGame.MyGameData ) * 0.001f;
         // The perfect window widens with mini dog ability 3. An ability of 1000 doubles it from 15
         // to 30 units past the dog. A timeScale of exactly 0.01 always counts as perfect.
-        if( projX < dogX + (15f * (v + 1)) || Time.timeScale == 0.01f) {        // Perfect
+        if( projX < dogX + (15f * (perfectBonus + 1)) || Time.timeScale == 0.01f) {        // Perfect
             Judgement = 3;
         }
         else if( projX < dogX + 100 ) {
@@ -188,9 +188,9 @@ public class Projectile : MonoBehaviour
             for( int k = 0; k < MyGame.EnemyDataList.Count; k++ ) {
                 Enemy enemy = MyGame.EnemyDataList[k];
                 if( enemy != null && enemy.HP > 0 ) {
-                    Vector3 UpgradeEnemyPos = MyGame.EnemyDataList[k].GetTrans().position;
-                    if( Mathf.Abs(UpgradeEnemyPos.x - Pos.x) < 50 && 
-                        Mathf.Abs(UpgradeEnemyPos.y - Pos.y) < 120
+                    Vector3 EnemyPos = MyGame.EnemyDataList[k].GetTrans().position;
+                    if( Mathf.Abs(EnemyPos.x - Pos.x) < 50 && 
+                        Mathf.Abs(EnemyPos.y - Pos.y) < 120
                      ) {                                   // Damage the enemies
                         // Setting bExploded and breaking out of the loop limit each object to a
                         // single enemy.
