@@ -37,7 +37,6 @@ public class Effect_Shade : MonoBehaviour
 
 	void Follow()
 	{
-		Vector3 Pos = MyTrans.position;
-		MyTrans.position = new Vector3(transform.position.x, FixedY, Pos.z);
+		MyTrans.position = new Vector3(transform.position.x, FixedY, MyTrans.position.z);
 	}
 }

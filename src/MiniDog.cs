@@ -147,9 +147,7 @@ public class MiniDog : MonoBehaviour
 		AnimatorComponent.Play(AnimBab);
 		AnimatorComponent.AnimationCompleted = Idle;
 		
-		Vector3 EffectPos = MyTrans.position;
-		
-		GameObject NewEffObj = MyMiniDogManager.MyMainScene.PlayEffect(15, EffectPos, Vector3.zero, null, 0.5f);
+		GameObject NewEffObj = MyMiniDogManager.MyMainScene.PlayEffect(15, MyTrans.position, Vector3.zero, null, 0.5f);
 		if(NewEffObj != null)
 		{
 			tk2dSprite NewEffSprite = NewEffObj.GetComponent<tk2dSprite>();
@@ -362,10 +360,9 @@ public class MiniDog : MonoBehaviour
 			GemCount = 2;
 		}
 		
-		string TempKey = "FreeGem_MiniDog_" + DogID.ToString();
 		// One reward key per dog, the same key CheckSleep reads. Effects are hidden only when gems
 		// were granted.
-		if(GPManager.GiveFreeGem(TempKey, GemCount) > 0)
+		if(GPManager.GiveFreeGem("FreeGem_MiniDog_" + DogID.ToString(), GemCount) > 0)
 		{
 			MyMiniDogManager.MyMainScene.PlayGemEffect(Effect_Gem.transform.position, MyMiniDogManager.MyMainScene.GemIcon.transform.position, GemCount);
 			// Idle runs 0.3 s later and replaces the clip that Touch and Yawn start in
@@ -386,8 +383,7 @@ public class MiniDog : MonoBehaviour
 	{
 		if(CurrState == MiniDogState.MiniDogState_Idle)
 		{
-			string TempKey = "FreeGem_MiniDog_" + DogID.ToString();
-			if(GPManager.CheckFreeDate(TempKey) == true)
+			if(GPManager.CheckFreeDate("FreeGem_MiniDog_" + DogID.ToString()) == true)
 			{
 				Sleep();
 			}

@@ -70,11 +70,9 @@ public class MiniDogFusion : MonoBehaviour
         if (MyRigidBody != null) {
             MyRigidBody.gravityScale = 4;
 
-            Vector3 dogStart = MyTrans.position;
             // The dog flies up and to the left (x -255, y 550) with gravity scale 4, in an arc
             // toward the player's dog.
-            Vector2 velocity = new Vector3(-255, 550);
-            MyRigidBody.velocity = velocity;
+            MyRigidBody.velocity = new Vector2(-255, 550);
         }
 
         // This is set last, so Update never checks the position before the velocity has been
@@ -102,8 +100,7 @@ public class MiniDogFusion : MonoBehaviour
             if ( MyRigidBody != null ) {
                 MyRigidBody.gravityScale = 4;
                 // The dog is knocked up and to the right, opposite to its entry arc.
-                Vector2 dogVelocity = new Vector3(400, 200);
-                MyRigidBody.velocity = dogVelocity;
+                MyRigidBody.velocity = new Vector2(400, 200);
             }
             MyGameScene.PlayEffect((int)EFFECT.effect_4_fusionBreak, MyGameScene.DogPos, Vector3.zero, null, 0.66f, Random.Range(0,359) );
         }
@@ -116,8 +113,7 @@ public class MiniDogFusion : MonoBehaviour
             // Gravity and velocity are cleared so the dog stops where it fell, and the object
             // stays active.
             MyRigidBody.gravityScale = 0;
-            Vector2 velocity = new Vector3(0, 0);
-            MyRigidBody.velocity = velocity;
+            MyRigidBody.velocity = new Vector2(0, 0);
         }
     }
 

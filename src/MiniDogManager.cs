@@ -151,7 +151,7 @@ public class MiniDogManager : MonoBehaviour {
 
         MiniDogPool = new GameObjectPool<GameObject>(GameData.MiniDogMax, delegate
         {
-            GameObject ObjectToSpawn = Instantiate(MyMainScene.MyPrefabData.MiniDogList[0], Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject ObjectToSpawn = Instantiate(MyMainScene.MyPrefabData.MiniDogList[0], Vector3.zero, Quaternion.identity);
             ObjectToSpawn.SetActive(false);
             return ObjectToSpawn;
         });
@@ -467,8 +467,7 @@ public class MiniDogManager : MonoBehaviour {
                 }
             }
 
-            float AbilityValue = MiniData.AbilityValue1 * AbilityRatio;
-            return AbilityValue;
+            return MiniData.AbilityValue1 * AbilityRatio;
         }
 
         return 0.0f;
@@ -479,8 +478,7 @@ public class MiniDogManager : MonoBehaviour {
     /// </summary>
     public static GameData.MiniDogAbilityData GetMiniDogData(int ID, GameData GData)
     {
-        GameData.MiniDogAbilityData MiniData = GData.MiniDogAbilityList.Find(f => f.ID == ID);
-        return MiniData;
+        return GData.MiniDogAbilityList.Find(f => f.ID == ID);
     }
 
     /// <summary>
@@ -546,11 +544,11 @@ public class MiniDogManager : MonoBehaviour {
             int NeedExp = GData.MiniDogExpList[Lv - 1];
             if (MiniData.Grade == 3)
             {
-                NeedExp = (int)((float)NeedExp * 3.0f);
+                NeedExp = (int)(NeedExp * 3.0f);
             }
             else if (MiniData.Grade == 2)
             {
-                NeedExp = (int)((float)NeedExp * 1.5f);
+                NeedExp = (int)(NeedExp * 1.5f);
             }
 
             return NeedExp;
@@ -635,8 +633,7 @@ public class MiniDogManager : MonoBehaviour {
     /// </summary>
     public static void AddDogFood(int Amount)
     {
-        int MaxAmount = GetDogFoodMaxAllow();
-        Amount = Mathf.Min(Amount, MaxAmount);
+        Amount = Mathf.Min(Amount, GetDogFoodMaxAllow());
 
         int Food = SecurityPlayerPrefs.GetInt("DogFood", 0);
         SecurityPlayerPrefs.SetInt("DogFood", Food + Amount);
@@ -1101,8 +1098,7 @@ public class MiniDogManager : MonoBehaviour {
                         }
                         else
                         {
-                            Color colorFunny = new Color(Random.Range(0.95f, 1.0f), Random.Range(0.4f, 0.7f), Random.Range(0.5f, 0.8f));
-                            TKS.color = colorFunny;
+                            TKS.color = new Color(Random.Range(0.95f, 1.0f), Random.Range(0.4f, 0.7f), Random.Range(0.5f, 0.8f));
                         }
                     }
                 }

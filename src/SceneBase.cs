@@ -56,7 +56,7 @@ public class SceneBase : MonoBehaviour
 	/// </summary>
 	protected GameObject InstantiateHidden(GameObject Prefab)
 	{
-		GameObject Obj = Instantiate(Prefab) as GameObject;
+		GameObject Obj = Instantiate(Prefab);
 		Obj.SetActive(false);
 		return Obj;
 	}
