@@ -82,10 +82,10 @@ public class Achievement
 	/// </summary>
 	public static bool IsNewMotionAcquired()
 	{
-		int CharIdx = SecurityPlayerPrefs.GetInt("Dog",0);
+		int CharIdx = SecurityPlayerPrefs.GetInt("Dog", (int)GameData.DogType.Lucky);
 		string KeyPrefix = string.Empty;
-		if (CharIdx == 0) KeyPrefix = "dkfflaahtus";
-		else if (CharIdx == 1) KeyPrefix = "MotionAlramLack";
+		if (CharIdx == (int)GameData.DogType.Lucky) KeyPrefix = "dkfflaahtus";
+		else if (CharIdx == (int)GameData.DogType.Lack) KeyPrefix = "MotionAlramLack";
 		else
 		{
 			return false;

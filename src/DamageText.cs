@@ -32,7 +32,7 @@ public class DamageText : MonoBehaviour
 		{
 			MyUILabel = GetComponent<UILabel>();
 		}
-		if (TextType == 1) // Critical
+		if (TextType == (int)eNumberText.Red) // Critical
 		{
 			return MyUILabel.depth - 20;
 		}
@@ -58,7 +58,7 @@ public class DamageText : MonoBehaviour
 		
 		gameObject.SetActive(true);
 		
-		if (TextType == 1) // Critical
+		if (TextType == (int)eNumberText.Red) // Critical
 		{
 			CriticalIcon.SetActive(true);
 			MyUILabel.depth = Depth + 20;
@@ -112,7 +112,7 @@ public class DamageText : MonoBehaviour
 	/// </summary>
 	public void MoveUP()
 	{
-		if (TextType != 1)
+		if (TextType != (int)eNumberText.Red)
 		{
 			MoveUpPos = transform.position;
 			MoveUpPos.y +=  40.0f;

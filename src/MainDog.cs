@@ -136,7 +136,7 @@ public class MainDog : MonoBehaviour {
                 Ani.AnimationCompleted = PlayMotionContinue;
                 break;
             case 1:
-                if (MyDogIdx == 0) {
+                if (MyDogIdx == (int)GameData.DogType.Lucky) {
                     Ani.Play("Die_Food_2");
                     Ani.AnimationCompleted = PlayMotionContinue;
                     // MyFieldScene is used here without a check, so this branch expects a field
@@ -144,7 +144,7 @@ public class MainDog : MonoBehaviour {
                     MyFieldScene.PlayEffect(1, new Vector3(50, 80, 0) + MyPos); // 땀
                     MyFieldScene.PlaySfx(18); // 땀
                 }
-                else if (MyDogIdx == 1) {
+                else if (MyDogIdx == (int)GameData.DogType.Lack) {
                     Ani.Play("Yes");
                     Ani.AnimationCompleted = PlayMotionContinue;
                 }
@@ -154,11 +154,11 @@ public class MainDog : MonoBehaviour {
                 Ani.AnimationCompleted = PlayMotionContinue;
                 break;
             case 3:
-                if (MyDogIdx == 0) {
+                if (MyDogIdx == (int)GameData.DogType.Lucky) {
                     Ani.Play("Yes");
                     Ani.AnimationCompleted = PlayMotionContinue;
                 }
-                else if (MyDogIdx == 1) {
+                else if (MyDogIdx == (int)GameData.DogType.Lack) {
                     Ani.Play("Die_Food_4");
                     Ani.AnimationCompleted = PlayMotionContinue;
                 }
@@ -168,14 +168,14 @@ public class MainDog : MonoBehaviour {
                 Ani.AnimationCompleted = PlayMotionContinue;
                 break;
             case 5:
-                if(MyDogIdx == 0) {
+                if(MyDogIdx == (int)GameData.DogType.Lucky) {
                     // Each motion key is written once, on its first play per dog, so
                     // UpdateValueRelated runs only when a motion is first unlocked.
                     if (SecurityPlayerPrefs.GetInt("dkfflaahtus5", 0) == 0) {
                         SecurityPlayerPrefs.SetInt("dkfflaahtus5", 1);
                         if(MyMainScene != null) MyMainScene.UpdateValueRelated();
                     }
-                } else if(MyDogIdx == 1) {
+                } else if(MyDogIdx == (int)GameData.DogType.Lack) {
                     if (SecurityPlayerPrefs.GetInt("MotionAlramLack5", 0) == 0) {
                         SecurityPlayerPrefs.SetInt("MotionAlramLack5", 1);
                         if (MyMainScene != null) MyMainScene.UpdateValueRelated();
@@ -183,15 +183,15 @@ public class MainDog : MonoBehaviour {
                 }
 
                 Ani.Play("Main_5");
-                if (MyDogIdx == 1) Ani.AnimationCompleted = PlayMotionContinue;
+                if (MyDogIdx == (int)GameData.DogType.Lack) Ani.AnimationCompleted = PlayMotionContinue;
                 break;
             case 6:
-                if (MyDogIdx == 0) {
+                if (MyDogIdx == (int)GameData.DogType.Lucky) {
                     if(SecurityPlayerPrefs.GetInt("dkfflaahtus6", 0) == 0) {
                         SecurityPlayerPrefs.SetInt("dkfflaahtus6", 1);
                         if (MyMainScene != null) MyMainScene.UpdateValueRelated();
                     }
-                } else if(MyDogIdx == 1) {
+                } else if(MyDogIdx == (int)GameData.DogType.Lack) {
                     if (SecurityPlayerPrefs.GetInt("MotionAlramLack6", 0) == 0) {
                         SecurityPlayerPrefs.SetInt("MotionAlramLack6", 1);
                         if (MyMainScene != null) MyMainScene.UpdateValueRelated();
@@ -201,12 +201,12 @@ public class MainDog : MonoBehaviour {
                 Ani.Play("Main_6");
                 break;
             case 7:
-                if (MyDogIdx == 0) {
+                if (MyDogIdx == (int)GameData.DogType.Lucky) {
                     if (SecurityPlayerPrefs.GetInt("dkfflaahtus7", 0) == 0) {
                         SecurityPlayerPrefs.SetInt("dkfflaahtus7", 1);
                         if (MyMainScene != null) MyMainScene.UpdateValueRelated();
                     }
-                } else if (MyDogIdx == 1) {
+                } else if (MyDogIdx == (int)GameData.DogType.Lack) {
                     if (SecurityPlayerPrefs.GetInt("MotionAlramLack7", 0) == 0) {
                         SecurityPlayerPrefs.SetInt("MotionAlramLack7", 1);
                         if (MyMainScene != null) MyMainScene.UpdateValueRelated();
@@ -218,12 +218,12 @@ public class MainDog : MonoBehaviour {
                 Ani.AnimationCompleted = PlayIdle;
                 break;
             case 8:
-                if (MyDogIdx == 0) {
+                if (MyDogIdx == (int)GameData.DogType.Lucky) {
                     if (SecurityPlayerPrefs.GetInt("dkfflaahtus8", 0) == 0) {
                         SecurityPlayerPrefs.SetInt("dkfflaahtus8", 1);
                         if (MyMainScene != null) MyMainScene.UpdateValueRelated();
                     }
-                } else if (MyDogIdx == 1) {
+                } else if (MyDogIdx == (int)GameData.DogType.Lack) {
                     if (SecurityPlayerPrefs.GetInt("MotionAlramLack8", 0) == 0) {
                         SecurityPlayerPrefs.SetInt("MotionAlramLack8", 1);
                         if (MyMainScene != null) MyMainScene.UpdateValueRelated();
@@ -293,7 +293,7 @@ public class MainDog : MonoBehaviour {
         {
             // 진입
             case 0:
-                if (MyDogIdx == 0) {
+                if (MyDogIdx == (int)GameData.DogType.Lucky) {
                     Ani.Play("Die_Food_1");
                     // For dog 0 the chain ends here with a lightning effect and a camera shake.
                     Ani.AnimationCompleted = null;
@@ -303,7 +303,7 @@ public class MainDog : MonoBehaviour {
                     }
                     PlayShake();
                 }
-                else if (MyDogIdx == 1) {
+                else if (MyDogIdx == (int)GameData.DogType.Lack) {
                     Ani.Play("Die_Food_1");
                     Ani.AnimationCompleted = PlayMotionFinal;
                     if (MyFieldScene != null) {
@@ -313,11 +313,11 @@ public class MainDog : MonoBehaviour {
                 }
                 break;
             case 1:
-                if (MyDogIdx == 0) {
+                if (MyDogIdx == (int)GameData.DogType.Lucky) {
                     Ani.Play("Die_Food_2_1");
                     Ani.AnimationCompleted = null;
                 }
-                else if (MyDogIdx == 1) {
+                else if (MyDogIdx == (int)GameData.DogType.Lack) {
                     Ani.Play("Die_Food_2");
                     Ani.AnimationCompleted = PlayMotionFinal;
                     if (MyFieldScene != null) {
@@ -335,7 +335,7 @@ public class MainDog : MonoBehaviour {
                 }
                 break;
             case 3:
-                if (MyDogIdx == 0) {
+                if (MyDogIdx == (int)GameData.DogType.Lucky) {
                     Ani.Play("Die_Food_4");
                     Ani.AnimationCompleted = null;
                     if (MyFieldScene != null) {
@@ -343,7 +343,7 @@ public class MainDog : MonoBehaviour {
                         MyFieldScene.PlaySfx(5);
                     }
                 }
-                else if (MyDogIdx == 1) {
+                else if (MyDogIdx == (int)GameData.DogType.Lack) {
                     Ani.Play("Die_Food_4_1");
                     Ani.AnimationCompleted = null;
                     if (MyFieldScene != null) {
@@ -360,7 +360,7 @@ public class MainDog : MonoBehaviour {
                 }
                 break;
             case 5:
-                if (MyDogIdx == 1) {
+                if (MyDogIdx == (int)GameData.DogType.Lack) {
                     Ani.Play("Main_5_1");
                     Ani.AnimationCompleted = null;
                 }
@@ -382,13 +382,13 @@ public class MainDog : MonoBehaviour {
         switch (PlayingMotionIdx)
         {
             case 0:
-                if(MyDogIdx == 1) {
+                if(MyDogIdx == (int)GameData.DogType.Lack) {
                     Ani.Play("Die_Food_1_1");
                     Ani.AnimationCompleted = null;
                 }
                 break;
             case 1:
-                if(MyDogIdx == 1) {
+                if(MyDogIdx == (int)GameData.DogType.Lack) {
                     Ani.Play("Die_Food_2_1");
                     Ani.AnimationCompleted = null;
                 }
@@ -523,7 +523,7 @@ public class MainDog : MonoBehaviour {
             // Dog 0 only: once key 18 is set, a horizontal swing of more than 250 px from the
             // press point plays motion 18. The drag is then locked out until release.
             if (Mathf.Abs(DragOrigin.x - DragDeltaOrigin.x) > 250) {
-                if (MyDogIdx == 0) {
+                if (MyDogIdx == (int)GameData.DogType.Lucky) {
                     if (SecurityPlayerPrefs.GetInt("dkfflaahtus18", 0) != 0) {
                         PlayMotion(18, 3.0f);
                         bDragFailed = true;

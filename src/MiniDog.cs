@@ -340,7 +340,7 @@ public class MiniDog : MonoBehaviour
 	
 	void StopSleep()
 	{
-		int GemCount = 1;
+		int GemCount = GameData.PLZ_DO_NOT_EDIT_FREEGEM_MINIDOG_0;
 		
 		GameData.MiniDogAbilityData MyDogData = MiniDogManager.GetMiniDogData(DogID, MyMiniDogManager.MyMainScene.MyGameData);
 		
@@ -353,11 +353,11 @@ public class MiniDog : MonoBehaviour
 		// tested first so it wins when both hold.
 		if(CurrentLevel >= FullMaxLevel)
 		{
-			GemCount = 3;
+			GemCount = GameData.PLZ_DO_NOT_EDIT_FREEGEM_MINIDOG_2;
 		}
 		else if(CurrentLevel >= BasicMaxLevel)
 		{
-			GemCount = 2;
+			GemCount = GameData.PLZ_DO_NOT_EDIT_FREEGEM_MINIDOG_1;
 		}
 		
 		// One reward key per dog, the same key CheckSleep reads. Effects are hidden only when gems

@@ -16,11 +16,11 @@ public abstract class Motion : MonoBehaviour
 	{
 		// Key is per dog and per motion, e.g. dog 1 with motion 3 gives "FreeGem_Lack_3".
 		string gemKey = string.Empty;
-		if (DogData.MyDogIdx == 0)
+		if (DogData.MyDogIdx == (int)GameData.DogType.Lucky)
 		{
 			gemKey = "FreeGem_Lucky_" + MotionIdx.ToString();
 		}
-		else if (DogData.MyDogIdx == 1)
+		else if (DogData.MyDogIdx == (int)GameData.DogType.Lack)
 		{
 			gemKey = "FreeGem_Lack_" + MotionIdx.ToString();
 		}
@@ -43,10 +43,10 @@ public abstract class Motion : MonoBehaviour
 	{
 		// The effect is hidden only after GiveFreeGem reports a positive amount, so a refused
 		// grant leaves it visible.
-		if (Effect_Gem.activeInHierarchy && GPManager.GiveFreeGem(GetGemString(), 1) > 0)
+		if (Effect_Gem.activeInHierarchy && GPManager.GiveFreeGem(GetGemString(), GameData.PLZ_DO_NOT_EDIT_FREEGEM_FIELD) > 0)
 		{
 			Effect_Gem.SetActive(false);
-			DogData.MyFieldScene.PlayGemEffect(Effect_Gem.transform.position, DogData.MyFieldScene.GemIcon.transform.position, 1);
+			DogData.MyFieldScene.PlayGemEffect(Effect_Gem.transform.position, DogData.MyFieldScene.GemIcon.transform.position, GameData.PLZ_DO_NOT_EDIT_FREEGEM_FIELD);
 		}
 	}
 }

@@ -27,13 +27,13 @@ public class MotionBall : Motion
         }
         else
         {
-            if (DogIdx == 0)
+            if (DogIdx == (int)GameData.DogType.Lucky)
             {
 				// The object is only shown once its unlock key for the current dog is nonzero. Dog
 				// indexes other than 0 and 1 leave the active state as it is.
 				gameObject.SetActive(SecurityPlayerPrefs.GetInt("dkfflaahtus12", 0) != 0);
             }
-            else if(DogIdx == 1)
+            else if(DogIdx == (int)GameData.DogType.Lack)
             {
                 gameObject.SetActive(SecurityPlayerPrefs.GetInt("MotionAlramLack12", 0) != 0);
             }

@@ -31,11 +31,11 @@ public class MotionCloud : Motion
         }
         else
         {
-            if (DogIdx == 0)
+            if (DogIdx == (int)GameData.DogType.Lucky)
             {
 				gameObject.SetActive(SecurityPlayerPrefs.GetInt("dkfflaahtus19", 0) != 0);
             }
-            else if (DogIdx == 1)
+            else if (DogIdx == (int)GameData.DogType.Lack)
             {
                 gameObject.SetActive(SecurityPlayerPrefs.GetInt("MotionAlramLack19", 0) != 0);
             }
@@ -78,7 +78,7 @@ public class MotionCloud : Motion
 
                 // For dog 1 the rain and the reaction start right away and the cloud moves at 60%
                 // speed. The phases from 10 on replace phases 0 to 3.
-                if (DogData.MyDogIdx == 1)
+                if (DogData.MyDogIdx == (int)GameData.DogType.Lack)
                 {
                     CloudRigidBody2D.velocity = CloudRigidBody2D.velocity * 0.6f;
                     Phase = 10;

@@ -24,11 +24,11 @@ public class MotionFlower : Motion
         }
         else
         {
-            if (DogIdx == 0)
+            if (DogIdx == (int)GameData.DogType.Lucky)
             {
 				gameObject.SetActive(SecurityPlayerPrefs.GetInt("dkfflaahtus10", 0) != 0);
             }
-            else if (DogIdx == 1)
+            else if (DogIdx == (int)GameData.DogType.Lack)
             {
                 gameObject.SetActive(SecurityPlayerPrefs.GetInt("MotionAlramLack10", 0) != 0);
             }
@@ -75,11 +75,11 @@ public class MotionFlower : Motion
                 Vector2 TempBeePos = Bee.transform.position;
                 Vector2 TempDestPos = Dog.transform.position - Vector3.right * 20f;
                 // Dog 1's target point is 60 units further right than dog 0's.
-                if (DogData.MyDogIdx == 1) TempDestPos = TempDestPos + Vector2.right * 60f;
+                if (DogData.MyDogIdx == (int)GameData.DogType.Lack) TempDestPos = TempDestPos + Vector2.right * 60f;
 
                 if (TempBeePos.x < TempDestPos.x)   // 내 위치 도달
                 {
-                    if (DogData.MyDogIdx == 0)
+                    if (DogData.MyDogIdx == (int)GameData.DogType.Lucky)
                     {
                         BeeRigidBody2D.velocity = Vector2.zero;
                         Bee.SetActive(false);

@@ -26,7 +26,7 @@ public class MotionFoodPot : Motion
         FoodList.Clear();
         CachedDogIdx = DogIdx;
 
-        if (DogIdx == 0)
+        if (DogIdx == (int)GameData.DogType.Lucky)
         {
 			if (bTest || SecurityPlayerPrefs.GetInt("dkfflaahtus0", 0) != 0) FoodList.Add(0);
 			if (bTest || SecurityPlayerPrefs.GetInt("dkfflaahtus1", 0) != 0) FoodList.Add(1);
@@ -34,7 +34,7 @@ public class MotionFoodPot : Motion
 			if (bTest || SecurityPlayerPrefs.GetInt("dkfflaahtus3", 0) != 0) FoodList.Add(3);
 			if (bTest || SecurityPlayerPrefs.GetInt("dkfflaahtus4", 0) != 0) FoodList.Add(4);
         }
-        else if (DogIdx == 1)
+        else if (DogIdx == (int)GameData.DogType.Lack)
         {
 			if (bTest || SecurityPlayerPrefs.GetInt("MotionAlramLack0", 0) != 0) FoodList.Add(0 + 5);
 			if (bTest || SecurityPlayerPrefs.GetInt("MotionAlramLack1", 0) != 0) FoodList.Add(1 + 5);
@@ -66,11 +66,11 @@ public class MotionFoodPot : Motion
                 // Random.Range with int arguments never returns the upper bound, so Rand is always
                 // a valid index.
                 int Rand = Random.Range(0, FoodList.Count);
-                if (CachedDogIdx == 0)
+                if (CachedDogIdx == (int)GameData.DogType.Lucky)
                 {
                     DogData.PlayingMotionIdx = FoodList[Rand];
                 }
-                else if (CachedDogIdx == 1)
+                else if (CachedDogIdx == (int)GameData.DogType.Lack)
                 {
                     // Dog 1's food IDs are shifted down by 5, so PlayingMotionIdx is always 0 to
                     // 4, the range Update checks.
@@ -100,7 +100,7 @@ public class MotionFoodPot : Motion
                 bPlay = true;
                 // Only dog 0 with food 1 breaks the projectile with HitWall. Every other case just
                 // hides it.
-                if (CachedDogIdx == 0 && DogData.PlayingMotionIdx == 1)
+                if (CachedDogIdx == (int)GameData.DogType.Lucky && DogData.PlayingMotionIdx == 1)
                 {
                     Proj.GetComponent<Projectile>().HitWall();
                 }

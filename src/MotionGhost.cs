@@ -30,11 +30,11 @@ public class MotionGhost : Motion
         }
         else
         {
-            if (DogIdx == 0)
+            if (DogIdx == (int)GameData.DogType.Lucky)
             {
 				gameObject.SetActive(SecurityPlayerPrefs.GetInt("dkfflaahtus17", 0) != 0);
             }
-            else if (DogIdx == 1)
+            else if (DogIdx == (int)GameData.DogType.Lack)
             {
                 gameObject.SetActive(SecurityPlayerPrefs.GetInt("MotionAlramLack17", 0) != 0);
             }
@@ -155,7 +155,7 @@ public class MotionGhost : Motion
                 if (LandElapsedTime > 1.9f)
                 {
                     LandElapsedTime = 0f;
-                    if (DogData.MyDogIdx == 0)
+                    if (DogData.MyDogIdx == (int)GameData.DogType.Lucky)
                     {
                         DogData.PlayShake(0.33f, 1);
                         MyAnim.Play("Motion_Stomp_1");

@@ -25,13 +25,13 @@ public class MotionHouse : Motion
         }
         else
         {
-            if (DogIdx == 0)
+            if (DogIdx == (int)GameData.DogType.Lucky)
             {
                 // The prop is shown only if the flag stored under this key for the current pet is
                 // nonzero. A DogIdx other than 0 or 1 leaves the active state as it was.
                 gameObject.SetActive(SecurityPlayerPrefs.GetInt("dkfflaahtus11", 0) != 0);
             }
-            else if (DogIdx == 1)
+            else if (DogIdx == (int)GameData.DogType.Lack)
             {
                 gameObject.SetActive(SecurityPlayerPrefs.GetInt("MotionAlramLack11", 0) != 0);
             }
@@ -64,7 +64,7 @@ public class MotionHouse : Motion
             FoodRigidBody2D.gravityScale = 4.0f;
             DogData.MyFieldScene.PlaySfx(22);
 
-            if (DogData.MyDogIdx == 0)
+            if (DogData.MyDogIdx == (int)GameData.DogType.Lucky)
             {
                 FoodRigidBody2D.velocity = InitVelocity;
                 DogPos = Dog.transform.position - Vector3.up * 60.0f + Vector3.right * 20.0f;
@@ -104,7 +104,7 @@ public class MotionHouse : Motion
                     FoodRigidBody2D.velocity = Vector2.zero;
                     FoodRigidBody2D.gravityScale = 0.0f;
                     Phase = 1;
-                    if (DogData.MyDogIdx == 1)
+                    if (DogData.MyDogIdx == (int)GameData.DogType.Lack)
                     {
                         Food.SetActive(false);
                         Phase = 10;

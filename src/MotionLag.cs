@@ -22,25 +22,25 @@ public class MotionLag : Motion
         }
         else
         {
-            if (DogIdx == 0)
+            if (DogIdx == (int)GameData.DogType.Lucky)
             {
                 gameObject.SetActive(SecurityPlayerPrefs.GetInt("dkfflaahtus14", 0) != 0);
             }
-            else if (DogIdx == 1)
+            else if (DogIdx == (int)GameData.DogType.Lack)
             {
                 gameObject.SetActive(SecurityPlayerPrefs.GetInt("MotionAlramLack14", 0) != 0);
             }
         }
 
         // This per-pet look is applied on every Init, not only when the pet changes.
-        if (DogIdx == 0)
+        if (DogIdx == (int)GameData.DogType.Lucky)
         {
             GetComponent<tk2dSpriteAnimator>().Play("Motion_Lag");
             MySprite.scale = new Vector3(100, 100, 1);
             Ball.SetActive(false);
             Law.SetActive(false);
         }
-        else if (DogIdx == 1)
+        else if (DogIdx == (int)GameData.DogType.Lack)
         {
             // Zero scale hides this prop's own sprite, and Ball stands in for it.
             MySprite.scale = Vector3.zero;
@@ -66,7 +66,7 @@ public class MotionLag : Motion
             Phase = 0;
             DogData.PlayingMotionIdx = MotionIdx;
             bPlay = true;
-            if (DogData.MyDogIdx == 0)
+            if (DogData.MyDogIdx == (int)GameData.DogType.Lucky)
             {
                 GetComponent<tk2dSpriteAnimator>().Play("Motion_Lag_Bark");
                 DogData.MyFieldScene.PlaySfx(9, 0.0f, 0.2f, 1.0f, 0.4f);
@@ -120,7 +120,7 @@ public class MotionLag : Motion
                 if (LandElapsedTime > 1.4f)
                 {
                     Phase = 2;
-                    if (DogData.MyDogIdx == 0)
+                    if (DogData.MyDogIdx == (int)GameData.DogType.Lucky)
                         GetComponent<tk2dSpriteAnimator>().Play("Motion_Lag");
                     // For pet 0, taps are allowed again here. For pet 1 this happens in phase 12.
                     bPlay = false;

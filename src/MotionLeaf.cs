@@ -21,11 +21,11 @@ public class MotionLeaf : Motion
         }
         else
         {
-            if (DogIdx == 0)
+            if (DogIdx == (int)GameData.DogType.Lucky)
             {
                 gameObject.SetActive(SecurityPlayerPrefs.GetInt("dkfflaahtus9", 0) != 0);
             }
-            else if (DogIdx == 1)
+            else if (DogIdx == (int)GameData.DogType.Lack)
             {
                 gameObject.SetActive(SecurityPlayerPrefs.GetInt("MotionAlramLack9", 0) != 0);
             }
@@ -52,7 +52,7 @@ public class MotionLeaf : Motion
             bPlay = true;
             // Pet 0 starts its motion at once. Pet 1 only claims the slot and starts PlayMotion
             // later from Update.
-            if (DogData.MyDogIdx == 0)
+            if (DogData.MyDogIdx == (int)GameData.DogType.Lucky)
                 DogData.PlayMotion(MotionIdx, 3.0f);
             else
                 DogData.PlayingMotionIdx = MotionIdx;
@@ -99,7 +99,7 @@ public class MotionLeaf : Motion
                     LeafRigidBody2D.gravityScale = 0.0f;
                 }
             }
-            else if (DogData.MyDogIdx == 0 && Dog.GetComponent<tk2dSprite>().CurrentSprite.name == "lucky_motion_sit_5")
+            else if (DogData.MyDogIdx == (int)GameData.DogType.Lucky && Dog.GetComponent<tk2dSprite>().CurrentSprite.name == "lucky_motion_sit_5")
             {
                 LeafRigidBody2D.velocity = new Vector3(-300, 100, 0.0f);
                 LeafRigidBody2D.gravityScale = 1.0f;
@@ -108,7 +108,7 @@ public class MotionLeaf : Motion
                 bPlay = false;
 
             }
-            else if (DogData.MyDogIdx == 1)
+            else if (DogData.MyDogIdx == (int)GameData.DogType.Lack)
             {
                 LandElapsedTime += Time.deltaTime;
                 if (LandElapsedTime > 0.5f)

@@ -22,11 +22,11 @@ public class MotionMindle : Motion
         }
         else
         {
-            if (DogIdx == 0)
+            if (DogIdx == (int)GameData.DogType.Lucky)
             {
                 gameObject.SetActive(SecurityPlayerPrefs.GetInt("dkfflaahtus13", 0) != 0);
             }
-            else if (DogIdx == 1)
+            else if (DogIdx == (int)GameData.DogType.Lack)
             {
                 gameObject.SetActive(SecurityPlayerPrefs.GetInt("MotionAlramLack13", 0) != 0);
             }
@@ -71,7 +71,7 @@ public class MotionMindle : Motion
                 // bee is expected to approach from the right.
                 if (BeePos.x < DogPos.x)
                 {
-                    if (DogData.MyDogIdx == 0)
+                    if (DogData.MyDogIdx == (int)GameData.DogType.Lucky)
                     {
                         Phase = 1;
                     }

@@ -16,11 +16,11 @@ public class MotionQuake : Motion
 		}
 		else
 		{
-			if (DogIdx == 0)
+			if (DogIdx == (int)GameData.DogType.Lucky)
 			{
 				gameObject.SetActive(SecurityPlayerPrefs.GetInt("dkfflaahtus15", 0) != 0);
 			}
-			else if (DogIdx == 1)
+			else if (DogIdx == (int)GameData.DogType.Lack)
 			{
 				gameObject.SetActive(SecurityPlayerPrefs.GetInt("MotionAlramLack15", 0) != 0);
 			}
@@ -112,7 +112,7 @@ public class MotionQuake : Motion
                     Phase = 5;
                     // Pet 1 stops here. The scale is restored and a minimal shake is called before
                     // jumping to phase 8.
-                    if (DogData.MyDogIdx == 1)
+                    if (DogData.MyDogIdx == (int)GameData.DogType.Lack)
                     {
                         QuakeSprite.scale = Vector3.one * 100.0f;
                         DogData.PlayShake(0.01f, 0.001f);

@@ -16,11 +16,11 @@ public class MotionWater : Motion
         }
         else
         {
-            if (DogIdx == 0)
+            if (DogIdx == (int)GameData.DogType.Lucky)
             {
                 gameObject.SetActive(SecurityPlayerPrefs.GetInt("dkfflaahtus16", 0) != 0);
             }
-            else if (DogIdx == 1)
+            else if (DogIdx == (int)GameData.DogType.Lack)
             {
                 gameObject.SetActive(SecurityPlayerPrefs.GetInt("MotionAlramLack16", 0) != 0);
             }
