@@ -125,7 +125,8 @@ public class Enemy : MonoBehaviour
 		SpriteComponent.color = OldColor;
 		
 		Bounds TempBounds = SpriteComponent.GetBounds();
-		// Also scales the spawn effect, the die effect, the gauge width and the gauge height.
+		// Also scales the spawn effect, the die effect, the gauge width and the gauge's height
+		// above the enemy.
 		SizeY = TempBounds.size.y - TempBounds.center.y;
 		
 		MyGame.PlayEffect(4, Pos, Vector3.zero, null, (SizeY*0.003f), UnityEngine.Random.Range(0,359));

@@ -26,7 +26,7 @@ public class MainDog : MonoBehaviour {
     Vector3                         DragOrigin;
     Vector3                         DragDeltaOrigin;
     /// <summary>
-    /// -1 means idle. Taps and drags only start new motions from this state, or from motion 7.
+    /// -1 means idle. Taps only start new motions from this state; drags also from motion 7.
     /// </summary>
     public int                      PlayingMotionIdx;
     int                             LastPlayingMotionIdx;
@@ -118,8 +118,8 @@ public class MainDog : MonoBehaviour {
         // LastPlayingMotionIdx untouched.
         if (PlayingMotionIdx != -1)
         {
-            // Example: seven taps in a row give a count of 6. The ninth consecutive tap of 7 sees
-            // a count of 8 and switches to motion 8.
+            // Example: seven taps in a row give a count of 6. Nine taps in a row leave a count of
+            // 8, so the tenth tap switches to motion 8.
             if (LastPlayingMotionIdx == 7 && PlayingMotionIdx == 7)
                 ContinueClickCount++;
             else ContinueClickCount = 0;

@@ -117,7 +117,7 @@ public class MotionCloud : Motion
             else if (Phase == 2)    // 작아지면서 비 내림
             {
                 LandElapsedTime += Time.deltaTime;
-                // Over 1.3 s of rain the cloud shrinks from 130 to 0. For example, at
+                // From LandElapsedTime 0.3 to 1.3 the cloud shrinks from 100 to 0. For example, at
                 // LandElapsedTime 0.8 the scale is 0.5*100 = 50. The rain width follows the cloud.
                 CloudSprite.scale = Vector3.one * ((1.3f - LandElapsedTime) * 100f);
                 RainSprite.scale = new Vector3(CloudSprite.scale.x, 300, 1f);

@@ -98,8 +98,8 @@ public class MotionFoodPot : Motion
             if (Proj.transform.position.x < Dog.transform.position.x + 30f)
             {
                 bPlay = true;
-                // Only dog 0 with food 1 breaks the projectile with HitWall. Every other case just
-                // hides it.
+                // Only dog 0 with food 1 bounces the projectile back with HitWall. Every other case
+                // just hides it.
                 if (CachedDogIdx == (int)GameData.DogType.Lucky && DogData.PlayingMotionIdx == 1)
                 {
                     Proj.GetComponent<Projectile>().HitWall();
